@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using Quasar;
 using Quasar.Global;
-using Quasar.Global.Timer;
 using Quasar.GUI;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Sections;
@@ -69,8 +68,8 @@ namespace AvatarNinja2
 			if (section.Id != 2
 				&& section.Id != 3
 				&& section.Id != 6
-				&& section.Id != Config.GameConfig.SectionIds.GAME_SECTION
-				&& section.Id != Config.GameConfig.SectionIds.LOADING_SECTION
+				&& section.Id != ExtendedGameState.Playing
+				&& section.Id != ExtendedGameState.Loading
 				)
 			{
 				Quasar.Global.Engine.Game.AddExtraSection(Sections.BGSection.Instance);
@@ -80,33 +79,35 @@ namespace AvatarNinja2
 		protected override bool IsSignInSafe(Microsoft.Xna.Framework.PlayerIndex playerIndex, int state)
 		{
 			// Sign-in changes are refused only during gameplay and loading.
-			return state != Config.GameConfig.SectionIds.GAME_SECTION
-				&& state != Config.GameConfig.SectionIds.LOADING_SECTION;
+			return state != ExtendedGameState.Playing
+				&& state != ExtendedGameState.Loading;
 		}
 
 		protected override bool IsMenuState(int state)
 		{
-			return state != Config.GameConfig.SectionIds.GAME_SECTION &&
+			return state != ExtendedGameState.Playing &&
 				state != 1 &&
 				state != 2 &&
-				state != Config.GameConfig.SectionIds.LOADING_SECTION;
+				state != ExtendedGameState.Loading;
 		}
 
 		public override GameSection GetSection(int sectionId)
 		{
 			switch (sectionId)
 			{
-				case Config.GameConfig.SectionIds.MAIN_MENU_SECTION:
+				case 0:
 					return new Sections.MainMenuSection();
-				case Config.GameConfig.SectionIds.LOADING_SECTION:
+				case ExtendedGameState.Loading:
 					return new Sections.LoadingSection();
-				case Config.GameConfig.SectionIds.SETTINGS_SECTION:
+				case ExtendedGameState.Settings:
 					return new Sections.SettingsSection();
-				case Config.GameConfig.SectionIds.EXTRA_SECTION:
+				case ExtendedGameState.Controls:
+					return new Sections.ControlsSection();
+				case ExtendedGameState.Extras:
 					return new Sections.ExtrasSection();
-				case Config.GameConfig.SectionIds.SHOP_SECTION:
+				case ExtendedGameState.Shop:
 					return new Sections.ShopSection();
-				case Sections.HighScoresSection.SECTION_ID:
+				case ExtendedGameState.HighScores:
 					return new Sections.HighScoresSection();
 			}
 			return base.GetSection(sectionId);

@@ -1,12 +1,10 @@
 using Microsoft.Xna.Framework;
 
-using Quasar.Logic;
 using Quasar.Global;
 using Quasar.ContentPipeline;
 
 using Quasar.GameUtils;
 using Quasar.GameUtils.Config;
-using Quasar.GameUtils.Input;
 
 namespace AvatarNinja2.Config
 {

@@ -5,7 +5,6 @@ using Quasar.Elements;
 using Quasar.Elements.Cameras;
 using Quasar.Global;
 using Quasar.GUI.Controls.GroupControls;
-using Quasar.Items;
 using Quasar.Language;
 using Quasar.Meshes;
 using Quasar.Meshes.Text;

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using Quasar.Xml;
 using Quasar.Elements.Cameras;
 using Quasar.Meshes;
-using Quasar.Mathematics;
 using Quasar.Shaders;
 using Quasar.Global;
 using Quasar.Particles;

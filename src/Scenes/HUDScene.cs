@@ -1,13 +1,10 @@
 using Microsoft.Xna.Framework;
 
 using Quasar;
-using Quasar.Logic;
 using Quasar.Global;
 using Quasar.Elements;
 using Quasar.Meshes;
 using Quasar.Scenes;
-using Quasar.GameUtils.Input;
-using Quasar.GameUtils.Elements;
 using Quasar.GameUtils.Scores;
 using Quasar.GameUtils.Logic.Mode;
 

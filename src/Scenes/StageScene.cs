@@ -12,7 +12,6 @@ using Quasar.Audios;
 using Quasar.Elements;
 using Quasar.Elements.Cameras;
 using Quasar.Global;
-using Quasar.Modifiers.Callbacks;
 using Quasar.Particles;
 using Quasar.Xml;
 

@@ -44,7 +44,19 @@ namespace AvatarNinja2.Scores
         {
             // Integer arithmetic. Score 1000 at level 7 gives 1000*7/7 = 1000 before the time and
             // gamer terms are added.
-            get { return Score * (long)maxLevel / 7 + When.Ticks / 13687124537L + Gamer.GetHashCode() / 4; }
+            get { return Score * (long)maxLevel / 7 + When.Ticks / 13687124537L + GamerHash(Gamer) / 4; }
+        }
+
+        /// <summary>
+        /// string.GetHashCode changes from run to run, so the gamer term uses this fixed hash to
+        /// give a stored score the same checksum at the next start.
+        /// </summary>
+        private static int GamerHash(string gamer)
+        {
+            int hash = 17;
+            foreach (char c in gamer)
+                hash = unchecked(hash * 31 + c);
+            return hash;
         }
 
         protected override bool DoDecode(string[] data)

@@ -3,7 +3,6 @@ using Quasar.Global;
 using Quasar.Render;
 using Quasar.Render.Filters;
 using Quasar.Shaders;
-using Quasar.Render.Passes.Filters;
 using Quasar.GUI;
 using Quasar.GameUtils;
 using Quasar.GUI.Elements;
@@ -17,7 +16,6 @@ using AvatarNinja2.Items.Game;
 using Quasar.Render.Sorters;
 using Quasar.GameUtils.Sections;
 using Quasar.Render.Passes;
-using Quasar.GameUtils.Filters;
 
 namespace AvatarNinja2.Sections
 {

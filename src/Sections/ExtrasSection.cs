@@ -9,10 +9,8 @@ using Microsoft.Xna.Framework;
 using Quasar.GUI.Controls.GroupControls;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Player;
-using AvatarNinja2.Items.Backgrounds;
 using AvatarNinja2.Logic.Stage;
 using AvatarNinja2.Template;
-using Quasar.GUI.Controls.ButtonInputsControls;
 
 namespace AvatarNinja2.Sections
 {
@@ -22,7 +20,7 @@ namespace AvatarNinja2.Sections
     class ExtrasSection : GUISection
     {
         public ExtrasSection()
-            : base(GameSectionId.ExtrasMenu, new Layout("", LanguageManager.Texts["EXTRAS_TITLE"], ExtendedGameTemplate.Template))
+            : base(ExtendedGameState.Extras, new Layout("", LanguageManager.Texts["EXTRAS_TITLE"], ExtendedGameTemplate.Template))
         {
             Group group = new Group(Layout);
             group.SetId("MainMenuGroup");
@@ -72,12 +70,12 @@ namespace AvatarNinja2.Sections
         /// </summary>
         private void SettingsButtonClick(Button button, PlayerIndex whoPressed)
         {
-            ((BaseGame)Engine.Game).NextGameSectionId = GameSectionId.SettingsMenu;
+            ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Settings;
         }
 
         private void HighScoresButtonClick(Button button, PlayerIndex whoPressed)
         {
-            ((BaseGame)Engine.Game).NextGameSectionId = GameSectionId.HighScores;
+            ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.HighScores;
         }
 
         public void OtherGamesButtonClick(Button button, PlayerIndex whoPressed)

@@ -6,11 +6,9 @@ using Quasar.GameUtils.Sections;
 using Quasar.Language;
 using Quasar.GUI;
 using Quasar.Global;
-using QuasarGameUtils.Language;
 using Quasar.GameUtils.Game;
 using Quasar.GUI.Controls;
 using Quasar.GameUtils.Logic.Mode;
-using QuasarGameUtils.GUI.Elements;
 using Quasar.GameUtils.Player;
 
 namespace AvatarNinja2.Sections
@@ -46,7 +44,7 @@ namespace AvatarNinja2.Sections
     void ShowWarning()
     {
       Layout.ShowMessage(Quasar.Language.LanguageExtender.Translate("HIGH_SCORES"), string.Format(Quasar.Language.LanguageExtender.Translate("HIGH_SCORES_WARNING_{0}"), Quasar.Language.LanguageExtender.Translate("GAME_TITLE_LOWCASE")));
-      GameConfig.HighScoresWarningIsShown();
+      Config.GameConfig.HighScoresWarningIsShown();
     }
     bool OnCancel(Template.Controls.ProHighScores ph, Microsoft.Xna.Framework.PlayerIndex whoPressed)
     {
@@ -69,7 +67,7 @@ namespace AvatarNinja2.Sections
 
     public override void MainLoop()
     {
-      if (!GameConfig.HighScoresWarningShown) ShowWarning();
+      if (!Config.GameConfig.HighScoresWarningShown) ShowWarning();
       Player.SetPresence(GamerPresenceMode.PreferencesMenu);
       base.MainLoop();
     }

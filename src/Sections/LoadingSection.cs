@@ -9,14 +9,10 @@ using Quasar.GameUtils.Template.Controls;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
 using Quasar.GUI.Controls.GroupControls;
-using Quasar.Graphs.Surfaces;
-using Quasar.Graphs;
 using Quasar;
-using Quasar.Graphs.Renders;
 using Quasar.Scenes;
 using Quasar.Input;
 using Quasar.Language;
-using Quasar.ParticleEffects;
 using AvatarNinja2.Template;
 using AvatarNinja2.Template.Controls;
 using Quasar.Global;
@@ -41,7 +37,7 @@ namespace AvatarNinja2.Sections
         bool accepted;
 
         public LoadingSection()
-            : base((int)SectionType.Loading, new Layout("", "", ExtendedGameTemplate.Template))
+            : base(ExtendedGameState.Loading, new Layout("", "", ExtendedGameTemplate.Template))
         {
             loader = new StageLoader(Layout);
             // With confirmation off, OnFinishLoad never vibrates the pads.

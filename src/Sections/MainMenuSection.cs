@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Quasar;
-using Quasar.Audio;
 using Quasar.GameUtils;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Logic.Mode;
@@ -19,7 +18,6 @@ using Quasar.Language;
 using Quasar.Scenes;
 using AvatarNinja2.Config;
 using AvatarNinja2.Logic.Mode.Arcade.Solo;
-using AvatarNinja2.Logic.Mode.Battle;
 using AvatarNinja2.Template;
 
 namespace AvatarNinja2.Sections
@@ -95,7 +93,7 @@ namespace AvatarNinja2.Sections
             // Binds input to the pad that pressed the button, so the next section listens to that
             // controller.
             Quasar.Input.InputManager.SetIndex(whoPressed);
-            ((BaseGame)Engine.Game).NextGameSectionId = (int)SectionType.ExtraMenu;
+            ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Extras;
         }
 
         private void OnExitDialog(DialogResult result, PlayerIndex whoPressed)
@@ -117,13 +115,13 @@ namespace AvatarNinja2.Sections
             // Input is bound after the game starts, and the section switch only takes effect on
             // the next frame.
             Quasar.Input.InputManager.SetIndex(whoPressed);
-            ((BaseGame)Engine.Game).NextGameSectionId = (int)SectionType.Loading;
+            ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Loading;
         }
 
         private void ShopButtonClick(Button button, Microsoft.Xna.Framework.PlayerIndex whoPressed)
         {
             Quasar.Input.InputManager.SetIndex(whoPressed);
-            ((BaseGame)Engine.Game).NextGameSectionId = (int)SectionType.Shop;
+            ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Shop;
         }
 
         private void CheckPurchaseButton()

@@ -14,7 +14,6 @@ using Quasar.Input;
 using Quasar.Render;
 using Quasar.Scenes;
 using Quasar.Render.Filters;
-using Quasar.GameUtils.Render;
 using Quasar.GameUtils.Logic.Mode;
 using Quasar.Render.Sorters;
 using Quasar.GameUtils.Audio;
@@ -22,7 +21,6 @@ using AvatarNinja2.Logic.Mode;
 using AvatarNinja2.Logic.Mode.Arcade;
 using AvatarNinja2.Template;
 using Microsoft.Xna.Framework.Input.Touch;
-using Quasar.GameUtils.Effects.AntialiasingEffect;
 using Quasar.Audios;
 using AvatarNinja2.Template.Controls;
 using Quasar.Language;
@@ -268,7 +266,7 @@ namespace AvatarNinja2.Sections
 
         private void Finish(HUDScene.EFinishAction action)
         {
-            if (action == HUDScene.EFinishAction.NextStage)
+            if (action == HUDScene.EFinishAction.Retry)
                 ((BaseGame)Engine.Game).NextGameSectionId = 11;
             else if (action == HUDScene.EFinishAction.Exit)
             {

@@ -1,5 +1,4 @@
 using AvatarNinja2.Config;
-using AvatarNinja2.Language;
 using AvatarNinja2.Logic.Stage.Entities;
 using AvatarNinja2.Scenes;
 using AvatarNinja2.Template.Controls;
@@ -16,12 +15,9 @@ using Quasar.GUI.Controls.GroupControls;
 using Quasar.GUI.Elements;
 using Quasar.Language;
 using Quasar.Meshes;
-using Quasar.Meshes.Shapes.Primitives;
 using Quasar.Meshes.Text;
-using Quasar.Meshes.Utils;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Particles;
-using QuasarGameUtils.Language;
 using Quasar.GameUtils.Template;
 
 namespace AvatarNinja2.Template

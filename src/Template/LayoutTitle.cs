@@ -1,6 +1,5 @@
 using Quasar;
 using Quasar.GUI;
-using Quasar.Items._2D;
 using Quasar.Meshes;
 using Quasar.Meshes.Text;
 using Microsoft.Xna.Framework;

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Quasar;
 using Quasar.Global;
-using Quasar.Global.Timer;
+using static Quasar.Global.Timer;
 using Quasar.GUI;
 using Quasar.GUI.Controls.GroupControls;
 using Quasar.GUI.Elements;
@@ -21,7 +21,7 @@ namespace AvatarNinja2.Template
 
 		public SettingsButtonItem(Button button):base(button)
 		{
-			this.text = new TextMesh(ExtendedGameTemplate.MenuFont,new TextDrawProperties(1.0f,Vector2.Zero,HorizontalAlignment.CENTER),30);
+			this.text = new TextMesh(ExtendedGameTemplate.MenuFont,new TextDrawProperties(1.0f,Vector2.Zero,HorizontalAlignment.Center),30);
 			this.text.Offset = new Vector2(0.0f,5.0f);
 			this.text.Text = button.Text;
 			this.text.Scale = 1.0f;

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using Quasar;
 using Quasar.Global;
 using Quasar.GUI;
-using Quasar.GUI.Style;
 using Quasar.GUI.Controls;
-using Quasar.Renders;
 using AvatarNinja2.Logic;
 using AvatarNinja2.Logic.Stage;
 using Microsoft.Xna.Framework;
@@ -218,7 +216,7 @@ namespace AvatarNinja2.Items.Game
                     temporalTransform.Rotation = Quaternion.CreateFromAxisAngle(Vector3.Up, Timer.DefaultTimer.TotalTimeSeconds * 4);
 
                     // Combo power-ups are drawn at 2x scale and the other power-ups at 0.75x.
-                    if (powerUp.PowerUpType == PowerUp.Types.Combo)
+                    if (powerUp.PowerUpType == PowerUp.PowerUpTypes.ExtraMultiplier)
                         temporalTransform.Scale = new Vector3(2f);
                     else
                         temporalTransform.Scale = new Vector3(0.75f);

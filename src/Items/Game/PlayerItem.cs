@@ -3,14 +3,11 @@ using Microsoft.Xna.Framework;
 using Quasar;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Meshes;
-using Quasar.Animations;
 using Quasar.Textures;
 using Quasar.Particles;
 using Quasar.Global;
-using AvatarNinja2.States;
 using AvatarNinja2.Logic;
 using AvatarNinja2.Logic.Stage;
-using Quasar.Util;
 using AvatarNinja2.Logic.Stage.Entities;
 using Quasar.Audios;
 

@@ -1,5 +1,4 @@
 using Quasar;
-using Quasar.Items;
 using AvatarNinja2.Logic.Stage;
 using Quasar.Meshes;
 using Quasar.Global;

@@ -5,17 +5,14 @@ using Quasar.Meshes.Text;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.GUI.Controls;
 using AvatarNinja2.Logic.Stage;
-using Quasar.GameUtils.Meshes.Filters;
 using AvatarNinja2.Logic.Stage.Entities;
 using Quasar.Global;
 using AvatarNinja2.Logic.Mode.Arcade;
 using Quasar.GameUtils.Meshes;
-using Quasar.GUI.Controls.ContextualMenu;
 using Quasar.GUI;
 using Quasar.GameUtils.Template;
 using Quasar.Language;
 using Quasar.GameUtils.Logic.Mode;
-using AvatarNinja2.Renders;
 using Quasar.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
-using Quasar.Content;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
 using AvatarNinja2.Scores;

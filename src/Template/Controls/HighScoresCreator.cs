@@ -1,11 +1,9 @@
 namespace AvatarNinja2.Template.Controls
 {
     using System.Xml.Linq;
-    using Quasar.GameUtils.Language;
     using Quasar.GUI;
     using Quasar.GUI.Controls;
     using Quasar.GUI.Controls.GroupControls;
-    using Quasar.GameUtils.Language.Controls;
     using Quasar.Language;
     using AvatarNinja2.Scores;
 

@@ -12,14 +12,12 @@ using Quasar.GameUtils.Template;
 using Quasar.GUI;
 using AvatarNinja2.Scores;
 using Quasar.GUI.Controls.GroupControls;
-using Quasar.RawInput;
 using Quasar.Render;
 using Microsoft.Xna.Framework.Input;
 using Quasar.Meshes;
 using Quasar.GameUtils.Meshes;
 using Quasar.GameUtils.Audio;
 using Quasar.Render.Filters;
-using AvatarNinja2.Props;
 using Quasar.Meshes.Text;
 using Quasar.Language;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using Quasar.Content;
-using Quasar.GameUtils.Language;
-using Quasar.GameUtils.Language.Controls;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
 using AvatarNinja2.Logic.Mode.Arcade;

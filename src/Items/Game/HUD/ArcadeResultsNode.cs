@@ -6,15 +6,12 @@ using Quasar.Meshes.Text;
 using Quasar.Global;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
-using Quasar.GUI.Style;
 using Microsoft.Xna.Framework;
 using AvatarNinja2.Logic.Stage;
 using Quasar.Textures;
 using Microsoft.Xna.Framework.Input;
 using Quasar.GameUtils.Template;
 using AvatarNinja2.Logic.Stage.Entities;
-using Quasar.Input.Mapper;
-using Quasar.Renders;
 using Quasar.GameUtils.Items;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.GameUtils.Meshes;
@@ -22,6 +19,7 @@ using Quasar.Meshes;
 using Quasar.GameUtils.Logic.Mode;
 using Quasar.Language;
 using AvatarNinja2.Scores;
+using AvatarNinja2.Logic.Mode;
 using AvatarNinja2.Logic.Mode.Arcade;
 using Quasar.GameUtils.Scores;
 using AvatarNinja2.Scenes;
@@ -91,7 +89,7 @@ namespace AvatarNinja2.Items.Game.HUD
 
             // The world ranking row exists only in Normal mode; Show relies on worldRanking
             // staying null in other modes.
-            if (GameManager.GameMode == AvatarNinja2GameMode.Normal)
+            if ((GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
             {
                 title = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1, new Vector2(-275, 15), HorizontalAlignment.Left), 40);
                 title.Text = "WORLD_RANKING".Translate();
@@ -115,7 +113,7 @@ namespace AvatarNinja2.Items.Game.HUD
             totalMoney = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1, new Vector2(275, 65), HorizontalAlignment.Right), 40);
             scoreChartItem.addMesh(totalMoney);
 
-            if (GameManager.GameMode == AvatarNinja2GameMode.Normal)
+            if ((GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
             {
                 worldRanking = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1, new Vector2(275, 15), HorizontalAlignment.Right), 40);
                 scoreChartItem.addMesh(worldRanking);
@@ -190,7 +188,7 @@ namespace AvatarNinja2.Items.Game.HUD
 
             // The prompt text must list the same buttons DoUpdate reacts to; the share action is
             // only handled in Normal mode.
-            if (GameManager.GameMode == AvatarNinja2GameMode.Normal)
+            if ((GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
             {
                 buttonsText.Text = string.Format("{0} {1}  {2} {3}  {4} {5}  {6} {7}",
                     ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.A), "RETRY".Translate(),
@@ -262,7 +260,7 @@ namespace AvatarNinja2.Items.Game.HUD
                             OnConfirm(HUDScene.EFinishAction.Shop);
 
 
-                        if (GameManager.GameMode == AvatarNinja2GameMode.Normal)
+                        if ((GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
                         {
                             // MenuTerciary fills in which pad pressed, so the share goes out for
                             // that player.

@@ -1,6 +1,5 @@
 using Quasar;
 using Quasar.Global;
-using Quasar.Items;
 using Quasar.Meshes;
 using Quasar.Meshes.Text;
 using AvatarNinja2.Logic.Stage;

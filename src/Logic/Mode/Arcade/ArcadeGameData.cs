@@ -124,7 +124,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
     public override void FinishStage()
     {
       Stage.FinishStage();
-      if (persistentData.Config.GameMode == Arcade.GameConfig.GameModes.Solo)
+      if (persistentData.Config.GameMode == GameMode.ArcadeSolo)
       {
         Solo.SoloGameConfig sc = persistentData.Config as Solo.SoloGameConfig;
         // Play time and distance are counted only in Solo mode. Distance is stored as X × 100, so

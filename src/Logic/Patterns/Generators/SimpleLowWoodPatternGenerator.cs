@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using AvatarNinja2.Logic.Stage.Entities.Bonus;
-using AvatarNinja2.Logic.Stage.Entities.Hazard;
+using BonusTypes = AvatarNinja2.Logic.Stage.Entities.Bonus.BonusTypes;
+using HazardTypes = AvatarNinja2.Logic.Stage.Entities.Hazard.HazardTypes;
 using AvatarNinja2;
 using Quasar.GameUtils.Logic;
 

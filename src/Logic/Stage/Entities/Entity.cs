@@ -4,7 +4,6 @@ using FarseerPhysics.Dynamics;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Common;
 using AvatarNinja2.Config;
-using AvatarNinja2.Global;
 using Quasar.GameUtils.Game;
 using Quasar.Global;
 

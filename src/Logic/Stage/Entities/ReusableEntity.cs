@@ -1,5 +1,4 @@
 using FarseerPhysics.Collision.Shapes;
-using FarseerPhysics.DebugViews;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;

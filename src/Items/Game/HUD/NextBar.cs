@@ -1,0 +1,80 @@
+using Quasar;
+using Quasar.Global;
+using Quasar.Meshes;
+using Quasar.Meshes.Text;
+using Quasar.GameUtils.Scores;
+using Microsoft.Xna.Framework;
+using AvatarNinja2.Scores;
+using AvatarNinja2.Template;
+using Quasar.Textures;
+
+namespace AvatarNinja2.Items.Game.HUD
+{
+    /// <summary>
+    /// Bar filling toward the score of the entry just above the player on the board of
+    /// ScorePeriod, with the score still needed to pass it. Hidden at rank 1.
+    /// </summary>
+    class NextBar : RenderItem
+    {
+        private const float WIDTH = 200f;
+
+        private BorderedRectangle bar;
+        private TextMesh text;
+
+        private int globalPosition;
+        private ScorePeriod scorePeriod;
+        private long currentScore;
+
+        public int GlobalPosition
+        {
+            set { globalPosition = value; }
+        }
+
+        public ScorePeriod ScorePeriod
+        {
+            set { scorePeriod = value; }
+        }
+
+        public long CurrentScore
+        {
+            set { currentScore = value; }
+        }
+
+        public NextBar()
+            : base()
+        {
+            BorderedRectangle barBG = new BorderedRectangle(TextureManager.Textures["HUD/BlackBorderedRect"], new Vector2(WIDTH + 16, 48), Vector2.Zero, new float[] { 32f, 32f, 32f, 32f }, new float[] { 32f, 32f, 32f, 32f });
+            barBG.Offset = new Vector2(0, -80f);
+            barBG.Alpha = 0.65f;
+            addMesh(barBG);
+
+            bar = new BorderedRectangle(TextureManager.Textures["HUD/ProgressBarBorderedRect"], new Vector2(WIDTH, 32), new float[] { 16f, 16f, 16f, 16f });
+            bar.Offset = new Vector2(0, -80f);
+            bar.Diffuse = new Vector3(1f, 1f, 0f);
+            addMesh(bar);
+
+            text = new TextMesh(ExtendedGameTemplate.HUDFont, new TextDrawProperties(0.6f, new Vector2(0, -80f), HorizontalAlignment.Center), 20, true);
+            addMesh(text);
+        }
+
+        protected override void DoUpdate()
+        {
+            // Rank N is index N-1 of the board, so the entry just above is at index N-2.
+            Visible = globalPosition > 1 && globalPosition - 2 < GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod).Count;
+
+            if (Visible)
+            {
+                long target = GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod)[globalPosition - 2].Score;
+                float percentage = target > 0 ? MathHelper.Clamp((float)currentScore / target, 0f, 1f) : 1f;
+
+                bar.Size = new Vector2(32f + (WIDTH - 32f) * percentage, bar.Size.Y);
+                bar.Offset = new Vector2(-(WIDTH - 32f) * 0.5f * (1f - percentage), bar.Offset.Y);
+
+                text.StringBuilder.Length = 0;
+                text.StringBuilder.AppendNumber(target - currentScore, AppendNumberOptions.CommaSeparated);
+            }
+
+            base.DoUpdate();
+        }
+    }
+}

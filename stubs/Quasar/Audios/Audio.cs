@@ -1,0 +1,38 @@
+// Stand-in for the engine's audio (Quasar.Audios): keeps values, plays nothing; sound effects are null.
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.Audio;
+
+namespace Quasar.Audios
+{
+    public static class SoundEffectManager
+    {
+        public static AssetCache<SoundEffect> SoundEffects { get; } = new AssetCache<SoundEffect>(name => null);
+    }
+
+    public class SimpleAudio
+    {
+        public SimpleAudio(SoundEffect sound) { Sound = sound; }
+
+        public SoundEffect Sound { get; }
+        public float Volume { get; set; } = 1f;
+        public float Speed { get; set; } = 1f;
+        public bool Loop { get; set; }
+        public void Start() { }
+        public void Dispose() { }
+    }
+
+    public class PooledAudio : SimpleAudio
+    {
+        public PooledAudio(SoundEffect sound, int voices) : base(sound) { }
+    }
+
+    public class GroupedAudio : SimpleAudio
+    {
+        public GroupedAudio() : base(null) { }
+
+        public List<SimpleAudio> Audios { get; } = new List<SimpleAudio>();
+        public bool AutoRandom { get; set; }
+        public void AddAudio(SoundEffect sound) { Audios.Add(new SimpleAudio(sound)); }
+        public void AddAudio(SimpleAudio audio) { Audios.Add(audio); }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the engine's splat item (Quasar.GameUtils.Items): a text on a splat texture; the
+// text sits in a TextMesh so the screen print shows it. Nothing is animated.
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Quasar.Meshes;
+using Quasar.Meshes.Text;
+
+namespace Quasar.GameUtils.Items
+{
+    public class SplatItem : RenderItem
+    {
+        readonly TextMesh text;
+
+        public SplatItem(Vector2 size, BitmapFont font, Texture2D texture)
+        {
+            addMesh(new Sized2DRectangleMesh(size, texture));
+            text = new TextMesh(font, new TextDrawProperties(HorizontalAlignment.Center), 40);
+            addMesh(text);
+        }
+
+        public string Text { get { return text.Text; } set { text.Text = value; } }
+        public int Duration { get; set; }
+        public void DoSplat() { }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the engine's post-processing scenes (Quasar.Scenes): keep texture, shader and
+// material, draw nothing.
+using Microsoft.Xna.Framework.Graphics;
+using Quasar.Shaders;
+
+namespace Quasar.Scenes
+{
+    public class PostprocessScene : Scene
+    {
+        public PostprocessScene(Texture2D texture, Shader shader = null)
+        {
+            PostProcess = new Postprocess(texture, shader);
+            Add(PostProcess);
+        }
+
+        public Postprocess PostProcess { get; }
+    }
+
+    public class Postprocess : Element
+    {
+        public Postprocess(Texture2D texture, Shader shader) { Texture = texture; Shader = shader; }
+
+        public Texture2D Texture { get; }
+        public Shader Shader { get; }
+        public Material Material { get; } = new Material();
+    }
+}

@@ -8,6 +8,7 @@ using Quasar.GameUtils.Stats;
 using Quasar.GameUtils.Template.Controls;
 using Quasar.Global;
 using Quasar.Input;
+using Quasar.Language;
 using Quasar.Meshes.Text;
 using Quasar.Scenes;
 
@@ -82,7 +83,7 @@ namespace Quasar.GameUtils.Sections
         public StatsSection(PlayerIndex player, int previousSectionId, string templateName) : base(6)
         {
             page = new TextPage(this, previousSectionId);
-            List<string> lines = new List<string>();
+            List<string> lines = new List<string> { LanguageExtender.Translate("STATS") };
             foreach (var stat in StatsManager.Instance.StatsOf(player)) lines.Add(stat.Key + ": " + stat.Value);
             page.Add(lines.ToArray());
         }

@@ -243,10 +243,9 @@ namespace AvatarNinja2.Sections
         private void ForceExit()
         {
             InputManager.ClearForcedPlayerIndex();
-            // The stage is finished before choosing the exit section so results and stop handlers
-            // run first.
+            // Finishing the stage runs the stop handlers and shows the results, whose choices
+            // pick the next section.
             GameManager.CurrentGame.FinishStage();
-            Finish(HUDScene.EFinishAction.Exit);
         }
 
         void OnFinishConfirm(HUDScene.EFinishAction action)

@@ -85,8 +85,8 @@ namespace AvatarNinja2.Sections
         
         protected override void initScenes()
         {
-            // Loading starts before the scene is built, so the loader may fire events while the
-            // scene is still being set up.
+            // The loader only marks the load here; it runs on the loader's first update, once this
+            // screen is up.
             loader.startLoading();
             loadingItem = new LoadingItem();
             loadingScene = new Scene2D();

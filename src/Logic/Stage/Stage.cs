@@ -249,8 +249,9 @@ namespace AvatarNinja2.Logic.Stage
         public void GotPowerUp(Entities.PowerUp p)
         {
             // An entity may be reported more than once before its removal is flushed; the Released
-            // check stops a second reward or crash.
-            if (p.Released)
+            // check stops a second reward or crash. Contacts the physics step still reports in the
+            // frame the run ended count for nothing, so the results and saved data agree.
+            if (p.Released || state == StageState.Finished)
                 return;
 
             // Removal is deferred because this can be called while the lists are being iterated.
@@ -262,7 +263,7 @@ namespace AvatarNinja2.Logic.Stage
         }
         public void GotBonus(Entities.Bonus b)
         {
-            if (b.Released)
+            if (b.Released || state == StageState.Finished)
                 return;
 
             bonusList.RemoveLater(b);
@@ -281,7 +282,7 @@ namespace AvatarNinja2.Logic.Stage
         }
         public void Crashed(Entities.Hazard h)
         {
-            if (h.Released)
+            if (h.Released || state == StageState.Finished)
                 return;
 
             player.Crashed(h);

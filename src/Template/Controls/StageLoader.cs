@@ -10,13 +10,16 @@ namespace AvatarNinja2.Template.Controls
 {
     /// <summary>
     /// Loading control without an element: loads the next stage of the current game into a new
-    /// game section, then hands it over at once, or after A when NeedsUserConfirm is set.
+    /// game section on its first update, so the loading screen is up while it loads, then hands it
+    /// over on the next update, or after A when NeedsUserConfirm is set.
     /// </summary>
     class StageLoader : InteractiveControl
     {
         public const string Type = "StageLoader";
 
         private bool needsUserConfirm;
+        private bool loading;
+        private bool loaded;
         private bool waitingConfirm;
         private Sections.StageSection loadedSection;
 
@@ -54,9 +57,17 @@ namespace AvatarNinja2.Template.Controls
         public event Action LoadError;
 
         /// <summary>
-        /// Loads synchronously; LoadError is raised instead of LoadFinished when loading throws.
+        /// The load itself runs on the next update.
         /// </summary>
         public void startLoading()
+        {
+            loading = true;
+        }
+
+        /// <summary>
+        /// LoadError is raised instead of LoadFinished when loading throws.
+        /// </summary>
+        private void Load()
         {
             try
             {
@@ -77,12 +88,23 @@ namespace AvatarNinja2.Template.Controls
                 LoadFinished();
 
             waitingConfirm = needsUserConfirm;
-            if (!waitingConfirm && OnInteraction != null)
-                OnInteraction();
+            loaded = !waitingConfirm;
         }
 
         public override void Update()
         {
+            if (loading)
+            {
+                loading = false;
+                Load();
+                return;
+            }
+            if (loaded)
+            {
+                loaded = false;
+                if (OnInteraction != null)
+                    OnInteraction();
+            }
             PlayerIndex index = PlayerIndex.One;
             if (waitingConfirm && InputManager.MenuInteract(ref index))
             {

@@ -119,7 +119,10 @@ namespace AvatarNinja2.Items.Game.HUD
         /// </summary>
         ScorePeriod lastPeriod = ScorePeriod.Daily;
  
-        long lastScore;
+        /// <summary>
+        /// Starts at -1 so the starting score of 0 is shown too.
+        /// </summary>
+        long lastScore = -1;
 
         uint lastLevel;
         int lastMultiplier;

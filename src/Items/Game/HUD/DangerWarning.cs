@@ -19,12 +19,13 @@ namespace AvatarNinja2.Items.Game.HUD {
     bool wasMagicAvailable;
 
     /// <summary>
-    /// These texts are translated and formatted once, when the item is created.
+    /// These texts are translated and formatted once, when the item is created. The triggers are
+    /// the ones the player reads: LT casts the combo spell, RT regenerates.
     /// </summary>
     string hintText = string.Format("PRESS_{0}_TO_KEEP_RYTHM".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.A));
     string dangerText = string.Format("PRESS_{0}_TO_RECOVER_RYTHM".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.A));
-    string comboText = string.Format("PRESS_{0}_TO_CAST_COMBO_SPELL".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.RightTrigger));
-    string regenText = string.Format("PRESS_{0}_TO_CAST_REGENERATE_SPELL".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.LeftTrigger));
+    string comboText = string.Format("PRESS_{0}_TO_CAST_COMBO_SPELL".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.LeftTrigger));
+    string regenText = string.Format("PRESS_{0}_TO_CAST_REGENERATE_SPELL".Translate(), ButtonInstructions.ButtonToCharacter(ButtonInstructions.InstructionsButtons.RightTrigger));
 
     bool magicMessageAvailable = true;
 

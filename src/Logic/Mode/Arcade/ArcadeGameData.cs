@@ -133,8 +133,8 @@ namespace AvatarNinja2.Logic.Mode.Arcade
         StatsManager.Instance.IncStatProgress(Stage.Player.Owner, "total_distance", (uint)(Stage.Player.Position.X * 100));
         StatsManager.Instance.IncStatProgress(Stage.Player.Owner, "games_played");
 
-        // These use SetStatProgress rather than Inc, so each call replaces the stored value with
-        // this run's result.
+        // These use SetStatProgress rather than Inc, so the stored value is the best run's result
+        // rather than a sum.
         StatsManager.Instance.SetStatProgress(sc.PlayerIndex, "max_level", Stage.HazardsManager.CurrentLevel);
         StatsManager.Instance.SetStatProgress(sc.PlayerIndex, "furthest_distance", (uint)(Stage.Player.Position.X * 100));
         StatsManager.Instance.IncStatProgress(sc.PlayerIndex, "button_presses", Stage.Player.PressedButtons);

@@ -227,7 +227,10 @@ namespace AvatarNinja2.Logic.Mode.Arcade
                 // values, so money can load while the levels stay at zero.
                 try
                 {
-                    XDocument doc = XDocument.Load(container.OpenFile(DATA_FILE, System.IO.FileMode.Open));
+                    // The file is closed at once; left open, it blocks the next save.
+                    XDocument doc;
+                    using (var stream = container.OpenFile(DATA_FILE, System.IO.FileMode.Open))
+                        doc = XDocument.Load(stream);
                     
                     this.money = doc.Root.ParseIntAttribute("money");
                     // Capped so that a stored 9 reads as 5.

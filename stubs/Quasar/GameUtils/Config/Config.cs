@@ -18,6 +18,8 @@ namespace Quasar.GameUtils.Config
 
         internal abstract string Text { get; set; }
 
+        internal abstract void Reset();
+
         public static ConfigParameter<bool> CreateBoolParameter(string key, bool defaultValue)
         {
             return new ConfigParameter<bool>(key, defaultValue);
@@ -28,7 +30,11 @@ namespace Quasar.GameUtils.Config
     {
         public T Value { get; set; }
 
-        public ConfigParameter(string key, T defaultValue) : base(key) { Value = defaultValue; }
+        readonly T defaultValue;
+
+        public ConfigParameter(string key, T defaultValue) : base(key) { Value = this.defaultValue = defaultValue; }
+
+        internal override void Reset() { Value = defaultValue; }
 
         internal override string Text
         {
@@ -117,6 +123,9 @@ namespace Quasar.GameUtils.Config
 
         void Read(StorageContainer container, object data)
         {
+            foreach (ConfigSection s in sections)
+                foreach (ConfigParameter p in s.Items)
+                    p.Reset();
             XDocument doc = null;
             try
             {

@@ -84,7 +84,7 @@ namespace Quasar.GameUtils.Sections
         {
             page = new TextPage(this, previousSectionId);
             List<string> lines = new List<string> { LanguageExtender.Translate("STATS") };
-            foreach (var stat in StatsManager.Instance.StatsOf(player)) lines.Add(stat.Key + ": " + stat.Value);
+            foreach (var stat in StatsManager.Instance.StatsOf(player)) lines.Add(LanguageExtender.Translate(stat.Key) + ": " + stat.Value);
             page.Add(lines.ToArray());
         }
 

@@ -53,11 +53,11 @@ namespace Quasar.GameUtils.Scores
             return target.Count;
         }
 
-        /// <summary>The player's best score on the local or world board, with its zero-based position; null (position 0) if none.</summary>
-        public T BestEntry(PlayerIndex who, ScorePeriod period, bool local, out uint position)
+        /// <summary>The player's best score on the world (global) or local board, as GetHighscores picks it, with its zero-based position; null (position 0) if none.</summary>
+        public T BestEntry(PlayerIndex who, ScorePeriod period, bool global, out uint position)
         {
             string gamer = who.GetPlayerName();
-            List<T> board = Board(local, period);
+            List<T> board = Board(!global, period);
             int i = board.FindIndex(s => s.CompareGamer(gamer));
             position = i < 0 ? 0 : (uint)i;
             return i < 0 ? null : board[i];

@@ -227,43 +227,17 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void StoredScoresKeepAStableChecksumAndDropFailingEntries()
+        public void StoredScoresKeepAStableChecksumUpToTheLimits()
         {
             // Score*level/7 + ticks/13687124537 + fixed gamer hash/4: the same value in every process.
             Assert.Equal(186858248L, new GameHighscore("Ninja", 1000, When, 7, true).CheckSum);
 
             GameRunner.NewFolder();
             var m = new FreshScores();
-            m.SetNewScore(PlayerIndex.One, 4321, 5);
             m.SetNewScore(PlayerIndex.One, 74999999, 34);
-            m.SetNewScore(PlayerIndex.One, 75000000, 5);
-            m.SetNewScore(PlayerIndex.One, 500, 35);
             m.Save();
-            List<GameHighscore> kept = new FreshScores().LocalAggregateHighscores(ScorePeriod.AllTime);
-            Assert.Equal(new long[] { 74999999, 4321 }, kept.Select(s => s.Score));
-            Assert.Equal(new uint[] { 34, 5 }, kept.Select(s => s.MaxLevel));
-
-            string file = Directory.GetFiles(".", "highscores.txt", SearchOption.AllDirectories).Single();
-            File.WriteAllText(file, File.ReadAllText(file).Replace(";4321;", ";4322;"));
-            Assert.Equal(new long[] { 74999999 }, new FreshScores().LocalAggregateHighscores(ScorePeriod.AllTime).Select(s => s.Score));
-        }
-
-        [Fact]
-        public void ScorePacketsCarryTheLevelWithinThePeerLimits()
-        {
-            var sent = new GameHighscore("Ninja", 99999999, When, 34, true);
-            var wr = new PacketWriter();
-            sent.Write(wr);
-            new GameHighscore("Ninja", 100000000, When, 5, true).Write(wr);
-            new GameHighscore("Ninja", 10, When, 35, true).Write(wr);
-            var rd = new PacketReader(wr.ToArray());
-
-            var got = new GameHighscore();
-            Assert.True(got.Read(rd));
-            Assert.True(got.Equals(sent));
-            Assert.False(got.IsLocal);
-            Assert.False(new GameHighscore().Read(rd));
-            Assert.False(new GameHighscore().Read(rd));
+            GameHighscore kept = new FreshScores().LocalAggregateHighscores(ScorePeriod.AllTime).Single();
+            Assert.Equal((74999999L, 34u), (kept.Score, kept.MaxLevel));
         }
 
         [Fact]

@@ -161,24 +161,22 @@ namespace AvatarNinja2.Tests
             Assert.DoesNotContain("Cheat", s[3]);
         }
 
-        [Theory]
-        [InlineData(7u, 1234L, true)]
-        [InlineData(34u, 99999999L, true)]
-        [InlineData(35u, 1234L, false)]
-        [InlineData(7u, 100000000L, false)]
-        public void Job16_ScorePacketsRoundTripWithinTheLimits(uint level, long score, bool accepted)
+        [Fact]
+        public void Job16_ScorePacketsCarryTheLevelWithinThePeerLimits()
         {
-            GameHighscore sent = new GameHighscore("Peer", score, new DateTime(2011, 8, 2), level, true);
-            PacketWriter writer = new PacketWriter();
-            sent.Write(writer);
-            GameHighscore received = new GameHighscore();
-            Assert.Equal(accepted, received.Read(new PacketReader(writer.ToArray())));
-            if (accepted)
-            {
-                Assert.True(sent.Equals(received));
-                Assert.Equal(level, received.MaxLevel);
-                Assert.False(received.IsLocal);
-            }
+            var sent = new GameHighscore("Ninja", 99999999, new DateTime(2012, 1, 1), 34, true);
+            var wr = new PacketWriter();
+            sent.Write(wr);
+            new GameHighscore("Ninja", 100000000, new DateTime(2012, 1, 1), 5, true).Write(wr);
+            new GameHighscore("Ninja", 10, new DateTime(2012, 1, 1), 35, true).Write(wr);
+            var rd = new PacketReader(wr.ToArray());
+
+            var got = new GameHighscore();
+            Assert.True(got.Read(rd));
+            Assert.True(got.Equals(sent));
+            Assert.False(got.IsLocal);
+            Assert.False(new GameHighscore().Read(rd));
+            Assert.False(new GameHighscore().Read(rd));
         }
     }
 }

@@ -3,6 +3,6 @@ namespace FarseerPhysics
 {
     public static class Settings
     {
-        public static bool AllowSleep = true;
+        public static bool AllowSleep;
     }
 }

@@ -69,7 +69,6 @@ namespace Quasar
     public partial class RenderItem : Element
     {
         readonly List<Mesh> meshes = new List<Mesh>();
-        string layer;
 
         public RenderItem() { }
         public RenderItem(Mesh mesh) { addMesh(mesh); }
@@ -80,7 +79,8 @@ namespace Quasar
 
         public void addMesh(Mesh mesh) { if (mesh != null) meshes.Add(mesh); }
         public void clearMeshes() { meshes.Clear(); }
-        public void setLayer(string name) { layer = name; }
+        internal string Layer { get; private set; }
+        public void setLayer(string name) { Layer = name; }
 
         protected virtual void DoRender() { }
     }
@@ -93,10 +93,9 @@ namespace Quasar
         public Vector3 Scale { get; set; } = Vector3.One;
         public bool IgnoreParent { get; set; }
         internal Transform ParentTransform;
-        Matrix? parentMatrix;
 
         /// <summary>A parent given as a transform or, through the conversion below, as a matrix.</summary>
-        public Transform Parent { get { return ParentTransform; } set { ParentTransform = value; } }
+        public Transform Parent { set { ParentTransform = value; } }
 
         public Matrix Matrix
         {
@@ -113,7 +112,6 @@ namespace Quasar
             get
             {
                 Matrix m = Matrix;
-                if (parentMatrix.HasValue) m *= parentMatrix.Value;
                 if (!IgnoreParent && ParentTransform != null) m *= ParentTransform.WorldMatrix;
                 return m;
             }
@@ -122,7 +120,7 @@ namespace Quasar
         public void Reset()
         {
             Translation = Vector3.Zero; Rotation = Quaternion.Identity; Scale = Vector3.One;
-            ParentTransform = null; parentMatrix = null;
+            ParentTransform = null;
         }
 
         public static implicit operator Transform(Matrix m)
@@ -136,16 +134,16 @@ namespace Quasar
     /// <summary>A mesh's material: colours and shader parameters kept as set.</summary>
     public partial class Material
     {
-        public enum Priority { Opaque, Transparent, Transparent2, TransparencyEffect1, TransparencyEffect2 }
+        public enum Priority { Opaque, Transparent, Transparent2, TransparencyEffect1 }
 
         public Vector3 Diffuse { get; set; } = Vector3.One;
         public float Alpha { get; set; } = 1f;
-        public Vector4 DiffuseWithAlpha { get { return new Vector4(Diffuse, Alpha); } set { Diffuse = new Vector3(value.X, value.Y, value.Z); Alpha = value.W; } }
+        public Vector4 DiffuseWithAlpha { set { Diffuse = new Vector3(value.X, value.Y, value.Z); Alpha = value.W; } }
         public float AlphaTest { get; set; }
         public Priority RenderPriority { get; set; }
         public List<float> FloatParameters { get; } = new List<float>();
         public List<Vector4> Vector4Parameters { get; } = new List<Vector4>();
-        public bool ForcedAlpha { get; private set; }
+        internal bool ForcedAlpha { get; private set; }
         public void SetForcedAlpha(bool forced) { ForcedAlpha = forced; }
     }
 }

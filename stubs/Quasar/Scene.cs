@@ -1,5 +1,5 @@
 // Stand-in for the engine's scenes (Quasar.Scene): a list of element trees updated each frame
-// while enabled; camera and lights are kept, nothing is drawn.
+// while enabled; the camera is kept, nothing is drawn.
 using System.Collections.Generic;
 using Quasar.Elements;
 
@@ -8,14 +8,12 @@ namespace Quasar
     public class Scene
     {
         internal readonly List<Element> Elements = new List<Element>();
-        readonly List<Light> lights = new List<Light>();
 
         public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
         public Camera Camera { get; set; }
 
         public void Add(Element element) { if (element != null) Elements.Add(element); }
-        public void addLight(Light light) { lights.Add(light); }
+        public void addLight(Light light) { }
 
         /// <summary>Updates the element trees (DoUpdate down each tree) when enabled.</summary>
         public virtual void Update()

@@ -32,7 +32,6 @@ namespace FarseerPhysics.Dynamics
                 if (!b.IgnoreGravity) b.LinearVelocity += gravity * dt;
                 if (b.LinearDamping > 0) b.LinearVelocity *= 1f / (1f + dt * b.LinearDamping);
                 b.Position += b.LinearVelocity * dt;
-                if (!b.FixedRotation) b.Rotation += b.AngularVelocity * dt;
             }
 
             // Snapshot: handlers may disable, dispose or create bodies.
@@ -84,7 +83,7 @@ namespace FarseerPhysics.Dynamics
         public float AngularVelocity { get; set; }
         public BodyType BodyType { get; set; } = BodyType.Static;
         public bool FixedRotation { get; set; }
-        public bool SleepingAllowed { get; set; } = true;
+        public bool SleepingAllowed { get; set; }
         public float LinearDamping { get; set; }
         public bool IgnoreGravity { get; set; }
         public bool Enabled { get; set; } = true;

@@ -1,5 +1,4 @@
 // Stand-in for the engine's audio (Quasar.Audios): keeps values, plays nothing; sound effects are null.
-using System.Collections.Generic;
 using Microsoft.Xna.Framework.Audio;
 
 namespace Quasar.Audios
@@ -11,9 +10,8 @@ namespace Quasar.Audios
 
     public class SimpleAudio
     {
-        public SimpleAudio(SoundEffect sound) { Sound = sound; }
+        public SimpleAudio(SoundEffect sound) { }
 
-        public SoundEffect Sound { get; }
         public float Volume { get; set; } = 1f;
         public float Speed { get; set; } = 1f;
         public bool Loop { get; set; }
@@ -30,9 +28,8 @@ namespace Quasar.Audios
     {
         public GroupedAudio() : base(null) { }
 
-        public List<SimpleAudio> Audios { get; } = new List<SimpleAudio>();
         public bool AutoRandom { get; set; }
-        public void AddAudio(SoundEffect sound) { Audios.Add(new SimpleAudio(sound)); }
-        public void AddAudio(SimpleAudio audio) { Audios.Add(audio); }
+        public void AddAudio(SoundEffect sound) { }
+        public void AddAudio(SimpleAudio audio) { }
     }
 }

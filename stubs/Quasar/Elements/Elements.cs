@@ -5,7 +5,7 @@ namespace Quasar.Elements
 {
     public class Camera : Element
     {
-        protected Matrix projection = Matrix.Identity;
+        protected Matrix projection;
         protected Transform cameraTransform = new Transform();
 
         /// <summary>Maps a point seen by one camera to the other; here the point is kept as is.</summary>
@@ -19,7 +19,7 @@ namespace Quasar.Elements
     public class Light : Element
     {
         public Light() { }
-        public Light(Vector3 color) { Diffuse = color; }
+        public Light(Vector3 color) { }
 
         public Vector3 Ambient { get; set; }
         public Vector3 Diffuse { get; set; }

@@ -63,18 +63,14 @@ namespace Quasar.GUI
 
         public Layout(string id, string title, string templateName)
         {
-            Id = id;
             Title = title ?? "";
             this.templateName = templateName;
         }
 
-        public string Id { get; private set; }
         public string Title { get; set; }
         public Dialog ActiveDialog { get; private set; }
         public bool IsDialogShown { get { return ActiveDialog != null; } }
         public event Func<Layout, PlayerIndex, bool> OnCancel;
-
-        internal IList<Control> Controls { get { return controls; } }
 
         internal GameTemplate Template
         {
@@ -92,7 +88,7 @@ namespace Quasar.GUI
             {
                 if (element == null)
                 {
-                    element = new LayoutElement(this);
+                    element = new LayoutElement();
                     Template.InitElement(this, element);
                     foreach (Control c in controls) AddElement(c);
                     if (ActiveDialog != null) AddDialogNode();
@@ -184,7 +180,7 @@ namespace Quasar.GUI
             {
                 if (d.WaitFrames > 0) { d.WaitFrames--; return; }
                 bool yes = InputManager.MenuInteract(ref pi);
-                if (!yes && !InputManager.MenuCancel(ref pi)) return;
+                if (!yes && !InputManager.MenuCancel()) return;
                 DialogResult result = d.Options == DialogOptions.YesNo ? (yes ? DialogResult.Yes : DialogResult.No)
                     : (yes || d.Options == DialogOptions.Ok ? DialogResult.Ok : DialogResult.Cancel);
                 CloseDialog();
@@ -198,7 +194,7 @@ namespace Quasar.GUI
             }
             Group group = null;
             foreach (Control c in controls) if ((group = c as Group) != null) break;
-            if (InputManager.MenuCancel(ref pi))
+            if (InputManager.MenuCancel())
             {
                 if ((group == null || !group.RaiseCancel(pi)) && OnCancel != null) OnCancel(this, pi);
             }
@@ -215,12 +211,6 @@ namespace Quasar.GUI
     /// <summary>The scene showing a layout's element tree.</summary>
     public class LayoutScene : Scene
     {
-        public LayoutScene(Layout layout)
-        {
-            Layout = layout;
-            Add(layout.Element);
-        }
-
-        public Layout Layout { get; private set; }
+        public LayoutScene(Layout layout) { Add(layout.Element); }
     }
 }

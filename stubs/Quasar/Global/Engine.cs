@@ -24,14 +24,10 @@ namespace Quasar.Global
             disposeHandlers.Clear();
         }
 
-        /// <summary>Content loader without a graphics device: every asset is a blank placeholder.</summary>
+        /// <summary>Content loader without content: every asset is a blank placeholder.</summary>
         public sealed class Loader
         {
-            public T Load<T>(string assetName)
-            {
-                Type t = typeof(T);
-                return t.IsValueType || t.GetConstructor(Type.EmptyTypes) == null ? default(T) : Activator.CreateInstance<T>();
-            }
+            public T Load<T>(string assetName) where T : new() { return new T(); }
         }
     }
 }

@@ -59,7 +59,6 @@ namespace Quasar.Input
         public static bool MenuInteract() { return Menu(Pressed(PlayerIndex.One, B.A)); }
         public static bool MenuInteract(ref PlayerIndex who) { return Menu(Pressed(PlayerIndex.One, B.A), ref who); }
         public static bool MenuCancel() { return Menu(Pressed(PlayerIndex.One, B.B)); }
-        public static bool MenuCancel(ref PlayerIndex who) { return Menu(Pressed(PlayerIndex.One, B.B), ref who); }
         public static bool MenuSecondary() { return Menu(Pressed(PlayerIndex.One, B.X)); }
         public static bool MenuTerciary(ref PlayerIndex who) { return Menu(Pressed(PlayerIndex.One, B.Y), ref who); }
         public static bool MenuStart(PlayerIndex pad) { return Pressed(pad, B.Start); }

@@ -71,7 +71,7 @@ namespace Quasar.Input
             sections.AddRange(game.ExtraSections);
             foreach (GameSection section in sections)
                 foreach (Scene scene in section.Scenes)
-                    if (scene.Enabled && scene.Visible)
+                    if (scene.Enabled)
                         foreach (Element e in scene.Elements) Print(e, false);
             output.Flush();
         }

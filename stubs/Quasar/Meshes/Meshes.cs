@@ -1,6 +1,5 @@
-// Stand-in for the engine's mesh types (Quasar.Meshes): keep what is set on them, draw nothing;
+// Stand-in for the engine's mesh types (Quasar.Meshes): keep what the game reads back, draw nothing;
 // model and mesh lookups give blank meshes.
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Shaders;
@@ -20,19 +19,16 @@ namespace Quasar.Meshes
     public class InstancedMesh : Mesh
     {
         public InstancedMesh(string meshName) { }
-        protected InstancedMesh() { }
 
-        public List<Matrix> Instances { get; } = new List<Matrix>();
-        public void ClearInstances() { Instances.Clear(); }
-        public void AddInstance(Matrix world, bool visible) { Instances.Add(world); }
-        public void AddInstance(Transform transform, bool visible) { Instances.Add(transform.WorldMatrix); }
+        public void ClearInstances() { }
+        public void AddInstance(Matrix world, bool visible) { }
+        public void AddInstance(Transform transform, bool visible) { }
         public void UpdateData() { }
     }
 
     public class PseudoInstancedMesh : InstancedMesh
     {
-        public PseudoInstancedMesh(Mesh source, int maxInstances) { Source = source; }
-        public Mesh Source { get; }
+        public PseudoInstancedMesh(Mesh source, int maxInstances) : base(null) { }
     }
 
     public struct Particle
@@ -45,12 +41,7 @@ namespace Quasar.Meshes
 
     public class ParticleMesh : Mesh
     {
-        public ParticleMesh(Texture2D texture, int capacity, Shader shader)
-        {
-            Texture = texture;
-            Shader = shader;
-            ParticleData = new Particle[capacity];
-        }
+        public ParticleMesh(Texture2D texture, int capacity, Shader shader) { ParticleData = new Particle[capacity]; }
 
         public Particle[] ParticleData { get; }
         public int ParticleNumber { get; set; }
@@ -61,24 +52,22 @@ namespace Quasar.Meshes
         public BorderedRectangle(Texture2D texture, Vector2 size, float[] borders) : this(texture, size, Vector2.Zero, borders, borders) { }
         public BorderedRectangle(Texture2D texture, Vector2 size, Vector2 offset, float[] borders, float[] textureBorders)
         {
-            Texture = texture;
             Size = size;
             Offset = offset;
         }
 
         public Vector2 Size { get; set; }
         public Vector2 Offset { get; set; }
-        public Vector3 Diffuse { get { return FirstMaterial.Diffuse; } set { FirstMaterial.Diffuse = value; } }
-        public float Alpha { get { return FirstMaterial.Alpha; } set { FirstMaterial.Alpha = value; } }
+        public Vector3 Diffuse { set { FirstMaterial.Diffuse = value; } }
+        public float Alpha { set { FirstMaterial.Alpha = value; } }
     }
 
     public class Sized2DRectangleMesh : Mesh
     {
-        public Sized2DRectangleMesh(Vector2 size, Texture2D texture) { Size = size; Texture = texture; }
-        public Sized2DRectangleMesh(Layout2D.LayoutData layout, Texture2D texture) : this(layout.Size, texture) { Offset = layout.Offset; }
+        public Sized2DRectangleMesh(Vector2 size, Texture2D texture) { }
+        public Sized2DRectangleMesh(Layout2D.LayoutData layout, Texture2D texture) { Offset = layout.Offset; }
 
-        public Vector2 Size { get; set; }
         public Vector2 Offset { get; set; }
-        public Vector3 Diffuse { get { return FirstMaterial.Diffuse; } set { FirstMaterial.Diffuse = value; } }
+        public Vector3 Diffuse { set { FirstMaterial.Diffuse = value; } }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the engine's post-processing scenes (Quasar.Scenes): keep texture, shader and
-// material, draw nothing.
+// Stand-in for the engine's post-processing scenes (Quasar.Scenes): keep a material, draw nothing.
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Shaders;
 
@@ -18,10 +17,8 @@ namespace Quasar.Scenes
 
     public class Postprocess : Element
     {
-        public Postprocess(Texture2D texture, Shader shader) { Texture = texture; Shader = shader; }
+        public Postprocess(Texture2D texture, Shader shader) { }
 
-        public Texture2D Texture { get; }
-        public Shader Shader { get; }
         public Material Material { get; } = new Material();
     }
 }

@@ -1,11 +1,5 @@
-// Stand-in for the engine's shaders (Quasar.Shaders): a named placeholder, nothing is compiled.
-using System.Collections.Generic;
-
+// Stand-in for the engine's shaders (Quasar.Shaders): a placeholder, nothing is compiled.
 namespace Quasar.Shaders
 {
-    public class Shader
-    {
-        public string Name { get; }
-        public Shader(string name) { Name = name; }
-    }
+    public class Shader { }
 }

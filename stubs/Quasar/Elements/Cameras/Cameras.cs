@@ -1,6 +1,5 @@
 // Stand-in for the engine's special cameras (Quasar.Elements.Cameras): keep their values, project nothing.
 using Microsoft.Xna.Framework;
-using Quasar.Elements;
 
 namespace Quasar.Elements.Cameras
 {
@@ -17,7 +16,6 @@ namespace Quasar.Elements.Cameras
 
     public class InvertedCamera : Camera
     {
-        public InvertedCamera(Camera source) { Source = source; }
-        public Camera Source { get; }
+        public InvertedCamera(Camera source) { }
     }
 }

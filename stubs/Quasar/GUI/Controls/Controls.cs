@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 
 namespace Quasar.GUI.Controls
 {
-    public enum ClickType { Click }
+    public enum ClickType { }
 
     /// <summary>A control that handles its own input in Update (called by the layout each frame).</summary>
     public class InteractiveControl : Control
@@ -22,7 +22,6 @@ namespace Quasar.GUI.Controls
 
         public ButtonInstructions(Layout layout) : base(layout) { }
 
-        public override string ControlType { get { return "ButtonInstructions"; } }
         public List<KeyValuePair<InstructionsButtons, string>> Instructions { get; } = new List<KeyValuePair<InstructionsButtons, string>>();
 
         public void AddInstructions(InstructionsButtons button, string text)

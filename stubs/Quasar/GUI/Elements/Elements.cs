@@ -8,18 +8,11 @@ using Quasar.Meshes.Text;
 
 namespace Quasar.GUI.Elements
 {
-    public class LayoutElement : Element
-    {
-        public LayoutElement(Layout layout) { Layout = layout; }
-
-        public Layout Layout { get; private set; }
-    }
+    public class LayoutElement : Element { }
 
     public class GroupNode : Element
     {
-        public GroupNode(Group group) { Group = group; group.Node = this; }
-
-        public Group Group { get; private set; }
+        public GroupNode(Group group) { group.Node = this; }
 
         internal void Add(GroupControl control, GroupControlElement element)
         {
@@ -43,15 +36,12 @@ namespace Quasar.GUI.Elements
     {
         public DialogNode(Dialog dialog)
         {
-            Dialog = dialog;
             string answers = dialog.Options == DialogOptions.YesNo ? "(A) Yes   (B) No"
                 : dialog.Options == DialogOptions.OkCancel ? "(A) OK   (B) Cancel" : "(A) OK";
             AddText(dialog.Title, 60, GameTemplate.DialogTitleColor);
             AddText(dialog.Text, 0, Vector3.One);
             AddText(answers, -60, Vector3.One);
         }
-
-        public Dialog Dialog { get; private set; }
 
         void AddText(string text, float y, Vector3 color)
         {

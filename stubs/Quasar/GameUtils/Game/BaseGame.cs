@@ -13,7 +13,6 @@ namespace Quasar.GameUtils.Game
         /// <summary>Engine states below 10 (the game's own states start at 10).</summary>
         public static class States
         {
-            public const int MainMenu = 0;
             public const int Paused = 1;
         }
 

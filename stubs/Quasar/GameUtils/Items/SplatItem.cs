@@ -20,7 +20,7 @@ namespace Quasar.GameUtils.Items
             Visible = false;
         }
 
-        public string Text { get { return text.Text; } set { text.Text = value; } }
+        public string Text { set { text.Text = value; } }
         public int Duration { get; set; }
         long splatTime;
 

@@ -6,7 +6,7 @@ namespace Quasar.GameUtils.Player
 {
     public static class Player
     {
-        public static GamerPresenceMode Presence { get; private set; }
+        internal static GamerPresenceMode Presence { get; private set; }
 
         public static void SetPresence(GamerPresenceMode mode) { Presence = mode; }
 

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Stats;
 using Quasar.GameUtils.Template.Controls;
 using Quasar.Global;

@@ -8,7 +8,6 @@ namespace Quasar.GameUtils.Sections
     public class GameSection
     {
         internal readonly List<Scene> Scenes = new List<Scene>();
-        readonly List<RenderProcess> extraRenderProcesses = new List<RenderProcess>();
         internal bool Initialised { get; private set; }
         protected RenderPass2D mainRenderPass;
 
@@ -29,7 +28,7 @@ namespace Quasar.GameUtils.Sections
 
         public void AddScene(Scene scene) { AddScene(scene, true); }
         public void AddScene(Scene scene, bool addToMainPass) { if (!Scenes.Contains(scene)) Scenes.Add(scene); }
-        public void AddExtraRenderProcess(RenderProcess process) { extraRenderProcesses.Add(process); }
+        public void AddExtraRenderProcess(RenderProcess process) { }
 
         public virtual void MainLoop() { }
 
@@ -40,17 +39,13 @@ namespace Quasar.GameUtils.Sections
         }
 
         /// <summary>Drops the scenes (a section disposes the scenes it owns itself).</summary>
-        public virtual void Dispose()
-        {
-            Scenes.Clear();
-            extraRenderProcesses.Clear();
-        }
+        public virtual void Dispose() { Scenes.Clear(); }
     }
 
     /// <summary>A section run beside the current one (e.g. a shared background).</summary>
     public class ExtraSection : GameSection
     {
-        public enum Priority { Low, Normal, High }
+        public enum Priority { Low }
 
         public ExtraSection(Priority priority) : base(-1) { }
     }

@@ -23,7 +23,6 @@ namespace Quasar.GameUtils.Storage
         /// <summary>While false, posted work waits; setting it true runs the waiting work in order.</summary>
         public bool SaveEnabled
         {
-            get { return saveEnabled; }
             set
             {
                 saveEnabled = value;

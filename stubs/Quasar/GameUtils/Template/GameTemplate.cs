@@ -12,13 +12,12 @@ namespace Quasar.GameUtils.Template
 {
     public class GameTemplate
     {
-        public static string Template = "Default";
-        public static Vector3 HUDTitleColor = Vector3.One;
-        public static Vector3 HUDChangedColor = Vector3.One;
-        public static Vector3 HUDColor = Vector3.One;
+        // Hidden by the game's template ("new" there); nothing reads these.
+        public static string Template;
+        public static Vector3 HUDTitleColor, HUDChangedColor, HUDColor;
         public static Vector3 TitleColor = Vector3.One;
         public static Vector3 DialogTitleColor { get; set; } = Vector3.One;
-        public static Vector3 DialogTitleColorDisabled { get; set; } = Vector3.One;
+        public static Vector3 DialogTitleColorDisabled { get; set; }
         public static float[] HUDRectangleMargins = new float[4];
         public static float[] HUDRectanglePatternSize = new float[2];
 

@@ -6,7 +6,7 @@ namespace Quasar.Meshes.Text
 {
     public static class BitmapFontManager
     {
-        public static AssetCache<BitmapFont> Fonts { get; } = new AssetCache<BitmapFont>(name => new BitmapFont(name));
+        public static AssetCache<BitmapFont> Fonts { get; } = new AssetCache<BitmapFont>(name => new BitmapFont());
     }
 
     public class BasicText : RenderItem
@@ -18,7 +18,7 @@ namespace Quasar.Meshes.Text
         }
 
         public TextMesh TextMesh { get; }
-        public string Text { get { return TextMesh.Text; } set { TextMesh.Text = value; } }
-        public Vector3 Diffuse { get { return TextMesh.Diffuse; } set { TextMesh.Diffuse = value; } }
+        public string Text { set { TextMesh.Text = value; } }
+        public Vector3 Diffuse { set { TextMesh.Diffuse = value; } }
     }
 }

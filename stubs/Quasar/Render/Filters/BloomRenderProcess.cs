@@ -5,10 +5,9 @@ namespace Quasar.Render.Filters
 {
     public class BloomRenderProcess : RenderProcess
     {
-        public BloomRenderProcess(RenderTarget2D source) { Source = source; }
+        public BloomRenderProcess(RenderTarget2D source) { }
 
-        public RenderTarget2D Source { get; }
-        public float BloomMultiplier { get; set; } = 1f;
+        public float BloomMultiplier { get; set; }
         public RenderTarget2D RenderTarget { get; private set; }
         public void SetRenderTarget(RenderTarget2D target, bool preserve) { RenderTarget = target; }
     }

@@ -10,6 +10,6 @@ namespace Quasar.Render.Passes
 
     public class PreserveContentsRenderPass : RenderPass2D
     {
-        public PreserveContentsRenderPass(Color clearColor) : base(true) { BackgroundColor = clearColor; }
+        public PreserveContentsRenderPass(Color clearColor) : base(true) { }
     }
 }

@@ -13,23 +13,20 @@ namespace Quasar.GUI.Controls.GroupControls
     {
         internal readonly List<GroupControl> Controls = new List<GroupControl>();
         internal GroupNode Node;
-        bool? loop;
 
         public Group(Layout layout) : base(layout) { }
 
-        public override string ControlType { get { return "Group"; } }
         public GroupControl ActiveControl { get; set; }
         public event Func<Group, PlayerIndex, bool> OnCancel;
 
-        /// <summary>Whether focus wraps around; by default the group's configuration says.</summary>
-        public bool Loop
+        /// <summary>Whether focus wraps around, as the group's configuration says.</summary>
+        bool Loop
         {
             get
             {
                 GroupConfiguration c;
-                return loop ?? (Id != null && GroupConfigurationManager.Config.Configs.TryGetValue(Id, out c) && c.Loop);
+                return Id != null && GroupConfigurationManager.Config.Configs.TryGetValue(Id, out c) && c.Loop;
             }
-            set { loop = value; }
         }
 
         public void addControl(GroupControl control)
@@ -171,18 +168,13 @@ namespace Quasar.GUI.Controls.GroupControls
         public void AddConfig(string groupId, GroupConfiguration config) { Configs[groupId] = config; }
     }
 
-    public interface IGroupControlCreator
-    {
-        GroupControl ParseXml(XElement xe, Group group, Layout layout);
-    }
+    public interface IGroupControlCreator { }
 
-    /// <summary>Creators of group controls by type name (for layouts read from XML).</summary>
+    /// <summary>Creators of group controls for layouts read from XML; there are none here, so none is kept.</summary>
     public class GroupControlCreatorManager
     {
-        internal readonly Dictionary<string, IGroupControlCreator> Factories = new Dictionary<string, IGroupControlCreator>();
-
         public static GroupControlCreatorManager Instance { get; } = new GroupControlCreatorManager();
 
-        public void addFactory(string controlType, IGroupControlCreator creator) { Factories[controlType] = creator; }
+        public void addFactory(string controlType, IGroupControlCreator creator) { }
     }
 }

@@ -11,10 +11,7 @@ namespace Quasar.GameUtils.Logic.Mode
         void Update();
     }
 
-    public interface IStageLoader
-    {
-        IStage LoadStage();
-    }
+    public interface IStageLoader { }
 
     /// <summary>The chosen mode and players; it makes the persistent data a game runs on.</summary>
     public abstract class GameConfig

@@ -1,5 +1,4 @@
 // Stand-in for the engine's avatar mesh and description helpers (Quasar.GameUtils.XBLIG.Avatar): keeps values, plays and draws nothing.
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Quasar.ContentPipeline;
@@ -23,19 +22,14 @@ namespace Quasar.GameUtils.XBLIG.Avatar
         public void Dispose() { }
     }
 
-    /// <summary>A pool of descriptions: fetched ones are taken out, inserted ones come back.</summary>
+    /// <summary>Descriptions are blank: each fetch gives a new one, inserted ones are dropped.</summary>
     public static class AvatarDescriptionManager
     {
-        private static readonly Queue<AvatarDescription> pool = new Queue<AvatarDescription>();
-
         public static void GrabFriendDescriptions(int min, int max) { }
 
-        public static AvatarDescription FetchDescription()
-        {
-            return pool.Count > 0 ? pool.Dequeue() : new AvatarDescription();
-        }
+        public static AvatarDescription FetchDescription() { return new AvatarDescription(); }
 
-        public static void InsertDescription(AvatarDescription description) { pool.Enqueue(description); }
+        public static void InsertDescription(AvatarDescription description) { }
     }
 
     public static class AvatarUtils

@@ -267,13 +267,13 @@ namespace AvatarNinja2.Tests
                     + "Left\nDown\nDown\nDown\nA\nscreen\nB\nwait 5\nscreen\n" + Play + "screen\n"));
                 Assert.Equal("18 ShopSection\nNinja shop\nFocus length  Level 0/5  1,000\nFocus recovery  Level 0/5  1,000\n"
                     + "Rhythm length  Level 0/5  1,000\nRhythm recovery  Level 0/5  1,000\nCombo  Level 0/5  1,000\n"
-                    + "Power-ups  Level 0/5  1,000\nMagic  Level 5/5  Maxed out\nA longer focus bar, so crashes hurt your rhythm less.\n"
+                    + "Power-ups  Level 0/5  1,000\nMagic  Level 5/5  Maxed out\nFocus length: A longer focus bar, so crashes hurt your rhythm less.\n"
                     + "Total money: 2,500\n(B) Back\n", s[0]);
                 Assert.Contains("Focus length  Level 1/5  2,000", s[1]);
                 Assert.Contains("Total money: 1,500", s[1]);
-                Assert.EndsWith("Oops!\nYou have not enough money for this upgrade.\n(A) OK\n", s[2]);
-                Assert.Contains("Your focus fills up again faster.\nTotal money: 1,500\n(B) Back\n", s[3]);
-                Assert.Contains("Your magic recharges faster, so you can cast spells more often.\nTotal money: 1,500\n(B) Back\n", s[4]);
+                Assert.EndsWith("Oops!\nYou do not have enough money for this upgrade.\n(A) OK\n", s[2]);
+                Assert.Contains("Focus recovery: Your focus fills up again faster.\nTotal money: 1,500\n(B) Back\n", s[3]);
+                Assert.Contains("Magic: Your magic recharges faster, so you can cast spells more often.\nTotal money: 1,500\n(B) Back\n", s[4]);
                 Assert.StartsWith("0 MainMenuSection", s[5]);
                 Assert.Contains("Focus 100%", s[6]);
                 Assert.Contains("money=\"1500\" comboLevel=\"0\" focusLengthLevel=\"1\"", File.ReadAllText(Path.Combine(Save, "shop_data.xml")));
@@ -283,7 +283,6 @@ namespace AvatarNinja2.Tests
             finally
             {
                 GameRunner.NewFolder();
-                GameRunner.Reload();
             }
         }
 

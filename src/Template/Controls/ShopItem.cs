@@ -12,7 +12,7 @@ namespace AvatarNinja2.Template.Controls
 {
     /// <summary>
     /// Element of the Shop control: a grid of the items' titles with level and next price, the
-    /// current item's description and the player's money. Texts are refreshed every frame.
+    /// current item's title and description and the player's money. Texts are refreshed every frame.
     /// </summary>
     class ShopItem : RenderItem
     {
@@ -54,7 +54,7 @@ namespace AvatarNinja2.Template.Controls
                 itemTexts[i].Diffuse = i == shop.CurrentIndex ? GameTemplate.DialogTitleColor : Vector3.One;
             }
 
-            description.Text = shop.CurrentItem.Description;
+            description.Text = string.Format("{0}: {1}", shop.CurrentItem.Title, shop.CurrentItem.Description);
             money.Text = string.Format("{0}: {1}", "TOTAL_MONEY".Translate(), GameMath.IntToString(ShopManager.Instance.Money, "#,0"));
 
             base.DoUpdate();

@@ -8,11 +8,11 @@ namespace Quasar.GUI.Controls
     public enum ClickType { }
 
     /// <summary>A control that handles its own input in Update (called by the layout each frame).</summary>
-    public class InteractiveControl : Control
+    public abstract class InteractiveControl : Control
     {
         public InteractiveControl(Layout layout) : base(layout) { }
 
-        public virtual bool CheckClick(ClickType type, Vector2 position) { return false; }
+        public abstract bool CheckClick(ClickType type, Vector2 position);
     }
 
     /// <summary>The "(A) OK  (B) Back" bar of a menu.</summary>

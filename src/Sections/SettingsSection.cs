@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Sections;
@@ -52,8 +51,8 @@ namespace AvatarNinja2.Sections
             Layout.AddControl(group);
 
             ButtonInstructions buttons = new ButtonInstructions(Layout);
-            buttons.Instructions.Add(new KeyValuePair<ButtonInstructions.InstructionsButtons, string>(ButtonInstructions.InstructionsButtons.A, "OK".Translate()));
-            buttons.Instructions.Add(new KeyValuePair<ButtonInstructions.InstructionsButtons, string>(ButtonInstructions.InstructionsButtons.B, "BACK".Translate()));
+            buttons.AddInstructions(ButtonInstructions.InstructionsButtons.A, "OK".Translate());
+            buttons.AddInstructions(ButtonInstructions.InstructionsButtons.B, "BACK".Translate());
             Layout.AddControl(buttons);
 
             Layout.OnCancel += LayoutCancel;

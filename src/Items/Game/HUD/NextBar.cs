@@ -6,7 +6,6 @@ using Quasar.GameUtils.Scores;
 using Microsoft.Xna.Framework;
 using AvatarNinja2.Scores;
 using AvatarNinja2.Template;
-using Quasar.Textures;
 
 namespace AvatarNinja2.Items.Game.HUD
 {
@@ -43,15 +42,7 @@ namespace AvatarNinja2.Items.Game.HUD
         public NextBar()
             : base()
         {
-            BorderedRectangle barBG = new BorderedRectangle(TextureManager.Textures["HUD/BlackBorderedRect"], new Vector2(WIDTH + 16, 48), Vector2.Zero, new float[] { 32f, 32f, 32f, 32f }, new float[] { 32f, 32f, 32f, 32f });
-            barBG.Offset = new Vector2(0, -80f);
-            barBG.Alpha = 0.65f;
-            addMesh(barBG);
-
-            bar = new BorderedRectangle(TextureManager.Textures["HUD/ProgressBarBorderedRect"], new Vector2(WIDTH, 32), new float[] { 16f, 16f, 16f, 16f });
-            bar.Offset = new Vector2(0, -80f);
-            bar.Diffuse = new Vector3(1f, 1f, 0f);
-            addMesh(bar);
+            bar = RythmBar.AddBar(this, WIDTH, -80f, new Vector3(1f, 1f, 0f));
 
             text = new TextMesh(ExtendedGameTemplate.HUDFont, new TextDrawProperties(0.6f, new Vector2(0, -80f), HorizontalAlignment.Center), 20, true);
             addMesh(text);
@@ -67,8 +58,7 @@ namespace AvatarNinja2.Items.Game.HUD
                 long target = GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod)[globalPosition - 2].Score;
                 float percentage = target > 0 ? MathHelper.Clamp((float)currentScore / target, 0f, 1f) : 1f;
 
-                bar.Size = new Vector2(32f + (WIDTH - 32f) * percentage, bar.Size.Y);
-                bar.Offset = new Vector2(-(WIDTH - 32f) * 0.5f * (1f - percentage), bar.Offset.Y);
+                RythmBar.Fill(bar, WIDTH, percentage);
 
                 text.StringBuilder.Length = 0;
                 text.StringBuilder.AppendNumber(target - currentScore, AppendNumberOptions.CommaSeparated);

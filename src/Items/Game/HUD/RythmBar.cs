@@ -37,15 +37,7 @@ namespace AvatarNinja2.Items.Game.HUD
             {
                 float y = 160f - 50f * i;
 
-                BorderedRectangle barBG = new BorderedRectangle(TextureManager.Textures["HUD/BlackBorderedRect"], new Vector2(WIDTH + 16, 48), Vector2.Zero, new float[] { 32f, 32f, 32f, 32f }, new float[] { 32f, 32f, 32f, 32f });
-                barBG.Offset = new Vector2(0, y);
-                barBG.Alpha = 0.65f;
-                addMesh(barBG);
-
-                bars[i] = new BorderedRectangle(TextureManager.Textures["HUD/ProgressBarBorderedRect"], new Vector2(WIDTH, 32), new float[] { 16f, 16f, 16f, 16f });
-                bars[i].Offset = new Vector2(0, y);
-                bars[i].Diffuse = colors[i];
-                addMesh(bars[i]);
+                bars[i] = AddBar(this, WIDTH, y, colors[i]);
 
                 texts[i] = new TextMesh(ExtendedGameTemplate.HUDFont, new TextDrawProperties(0.6f, new Vector2(0, y), HorizontalAlignment.Center), 25, true);
                 addMesh(texts[i]);
@@ -53,14 +45,37 @@ namespace AvatarNinja2.Items.Game.HUD
         }
 
         /// <summary>
-        /// Each bar is left-anchored and grows from 32 units wide when empty to WIDTH when full.
+        /// Adds a horizontal bar of the given width at height y over its dark background, and
+        /// returns the coloured bar to fill.
         /// </summary>
+        internal static BorderedRectangle AddBar(RenderItem item, float width, float y, Vector3 color)
+        {
+            BorderedRectangle barBG = new BorderedRectangle(TextureManager.Textures["HUD/BlackBorderedRect"], new Vector2(width + 16, 48), Vector2.Zero, new float[] { 32f, 32f, 32f, 32f }, new float[] { 32f, 32f, 32f, 32f });
+            barBG.Offset = new Vector2(0, y);
+            barBG.Alpha = 0.65f;
+            item.addMesh(barBG);
+
+            BorderedRectangle bar = new BorderedRectangle(TextureManager.Textures["HUD/ProgressBarBorderedRect"], new Vector2(width, 32), new float[] { 16f, 16f, 16f, 16f });
+            bar.Offset = new Vector2(0, y);
+            bar.Diffuse = color;
+            item.addMesh(bar);
+            return bar;
+        }
+
+        /// <summary>
+        /// A bar is left-anchored and grows from 32 units wide when empty to its full width when
+        /// percentage is 1.
+        /// </summary>
+        internal static void Fill(BorderedRectangle bar, float width, float percentage)
+        {
+            bar.Size = new Vector2(32f + (width - 32f) * percentage, bar.Size.Y);
+            bar.Offset = new Vector2(-(width - 32f) * 0.5f * (1f - percentage), bar.Offset.Y);
+        }
+
         private void SetBar(int i, float value, float max)
         {
             float percentage = MathHelper.Clamp(value / max, 0f, 1f);
-
-            bars[i].Size = new Vector2(32f + (WIDTH - 32f) * percentage, bars[i].Size.Y);
-            bars[i].Offset = new Vector2(-(WIDTH - 32f) * 0.5f * (1f - percentage), bars[i].Offset.Y);
+            Fill(bars[i], WIDTH, percentage);
 
             texts[i].StringBuilder.Length = 0;
             texts[i].StringBuilder.Append(titles[i]);

@@ -243,9 +243,10 @@ namespace AvatarNinja2.Sections
         private void ForceExit()
         {
             InputManager.ClearForcedPlayerIndex();
-            // Finishing the stage runs the stop handlers and shows the results, whose choices
-            // pick the next section.
+            // The stage is finished before choosing the exit section so results and stop handlers
+            // run first.
             GameManager.CurrentGame.FinishStage();
+            Finish(HUDScene.EFinishAction.Exit);
         }
 
         void OnFinishConfirm(HUDScene.EFinishAction action)

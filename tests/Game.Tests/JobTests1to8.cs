@@ -20,7 +20,7 @@ namespace AvatarNinja2.Tests
     public class JobTests1to8
     {
         const string Play = "A\nwait 200\n";
-        const string ExitToResults = "Start\nDown\nA\nA\nwait 250\n";
+        const string ToResults = "wait 1000\n";
         const string ToExtras = "Down\nDown\nA\nwait 5\n";
         const string Save = "AvatarNinja2Save";
 
@@ -189,7 +189,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job04_LevelsSpeedUpAndTheTrialStopsAtLevelSeven()
+        public void Job04_LevelsSpeedUpAndTheTrialStopsAtLevelSevenToTheMainMenu()
         {
             GameRunner.NewFolder();
             var speeds = new List<float>();
@@ -204,7 +204,8 @@ namespace AvatarNinja2.Tests
             };
             pilot.Frame = st => { if (st.TimeScale < 0.9f) slowed.Add(st.HazardsManager.CurrentLevel); };
             pilot.Stopped = st => stops++ > 0 ? null
-                : new[] { "screen", "wait 70", "A", "wait 70", "screen", "B", "wait 5", "screen", "wait 250", "screen" };
+                : (new[] { "screen", "wait 70", "A", "wait 70", "screen", "B", "wait 5", "screen" }).Concat(
+                    (ToExtras + "Down\nDown\nDown\nA\nwait 5\nA\nwait 5\nscreen").Split('\n')).Append(null).ToArray();
             string[] s = GameRunner.Screens(GameRunner.Run(pilot));
 
             for (int n = 2; n <= 6; n++)
@@ -217,16 +218,17 @@ namespace AvatarNinja2.Tests
             Assert.DoesNotContain("Rhythm", end[0]);
             Assert.Contains("Trial over", end[1]);
             Assert.True(Guide.IsTrialMode);
-            Assert.Contains("GAME OVER", end[2]);
-            Assert.Equal("7", end[3].Split('\n')[8]);
+            Assert.StartsWith("0 MainMenuSection\nMain menu\n", end[2]);
+            Assert.Equal("7", end[3].Split('\n')[9]);
         }
 
         [Fact]
-        public void Job05_StartPausesResumeGoesOnAndExitEndsToTheResults()
+        public void Job05_StartPausesResumeGoesOnAndExitEndsTheRunToTheMainMenu()
         {
             GameRunner.NewFolder();
-            string[] s = GameRunner.Screens(GameRunner.Run(Play + "screen\nStart\nscreen\nwait 120\nscreen\nA\nscreen\n"
-                + "Start\nDown\nA\nscreen\nB\nscreen\nA\nA\nscreen\nwait 250\nscreen\n"));
+            string coins = string.Concat(Enumerable.Repeat("A\nwait 10\n", 30));
+            string[] s = GameRunner.Screens(GameRunner.Run(Play + "screen\nStart\nscreen\nwait 120\nscreen\nA\nscreen\n" + coins
+                + "Start\nDown\nA\nscreen\nB\nscreen\nA\nA\nscreen\n" + ToExtras + "Down\nA\nwait 5\nscreen\n"));
             const string menu = "Pause\n> Resume\nExit\n(A) OK   (B) Back\n";
             Assert.Equal("10 StageSection\n" + menu, s[1]);
             Assert.Equal(s[1], s[2]);
@@ -234,16 +236,19 @@ namespace AvatarNinja2.Tests
             Assert.InRange(Rhythm(s[3]), Rhythm(s[0]) - 2, Rhythm(s[0]));
             Assert.EndsWith("Exit\nDo you want to end this run?\n(A) OK   (B) Cancel\n", s[4]);
             Assert.Equal("10 StageSection\nPause\nResume\n> Exit\n(A) OK   (B) Back\n", s[5]);
-            Assert.Equal("10 StageSection\nGAME OVER\n", s[6]);
-            Assert.Contains("\nLevel reached\n", s[7]);
+            Assert.StartsWith("0 MainMenuSection\nMain menu\n", s[6]);
+            Assert.Equal(1, Stat(s[7], "Games played"));
+            long score = Stat(s[7], "Total score");
+            Assert.True(score > 0);
+            Assert.Contains(";" + score + ";", File.ReadAllText(Path.Combine(Save, "highscores.txt")));
         }
 
         [Fact]
         public void Job06_ResultsRetryGoToTheMenuOrShopAndTellFriends()
         {
             GameRunner.NewFolder();
-            string[] s = GameRunner.Screens(GameRunner.Run(Play + ExitToResults + "screen\nY\nwait 5\nscreen\nX\nwait 5\nscreen\nB\nwait 5\nscreen\n"
-                + Play + ExitToResults + "A\nscreen\nwait 3\nscreen\nwait 200\n" + ExitToResults + "B\nwait 5\nscreen\n"));
+            string[] s = GameRunner.Screens(GameRunner.Run(Play + ToResults + "screen\nY\nwait 5\nscreen\nX\nwait 5\nscreen\nB\nwait 5\nscreen\n"
+                + Play + ToResults + "A\nscreen\nwait 3\nscreen\nwait 200\n" + ToResults + "B\nwait 5\nscreen\n"));
             Assert.Contains("(A) Retry  (B) Exit  (X) Shop  (Y) Tell friends", s[0]);
             Assert.Equal(s[0], s[1]);
             Assert.StartsWith("18 ShopSection", s[2]);

@@ -1,5 +1,5 @@
 // Stand-in for the pad and the display: reads pad One's script one line at a time as frames are
-// needed, and prints the screen's texts on `screen` (DESIGN.md §3).
+// needed, and prints the screen's texts on `screen` (README.md, "Start").
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Quasar;
 using Quasar.Global;
 using Quasar.Meshes;
@@ -51,11 +52,13 @@ namespace AvatarNinja2.Items.Game.HUD
         protected override void DoUpdate()
         {
             // Rank N is index N-1 of the board, so the entry just above is at index N-2.
-            Visible = globalPosition > 1 && globalPosition - 2 < GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod).Count;
+            // The board is built once a frame, and not at all at rank 1.
+            List<GameHighscore> board = globalPosition > 1 ? GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod) : null;
+            Visible = board != null && globalPosition - 2 < board.Count;
 
             if (Visible)
             {
-                long target = GameP2PScoreManager.Instance.AggregateHighscores(scorePeriod)[globalPosition - 2].Score;
+                long target = board[globalPosition - 2].Score;
                 float percentage = target > 0 ? MathHelper.Clamp((float)currentScore / target, 0f, 1f) : 1f;
 
                 RythmBar.Fill(bar, WIDTH, percentage);

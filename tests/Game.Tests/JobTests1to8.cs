@@ -22,6 +22,7 @@ namespace AvatarNinja2.Tests
         const string Play = "A\nwait 200\n";
         const string ToResults = "wait 1000\n";
         const string ToExtras = "Down\nDown\nA\nwait 5\n";
+        const string ShowStats = ToExtras + "Down\nA\nwait 5\nscreen\n";
         const string Save = "AvatarNinja2Save";
 
         /// <summary>The line after a title line of a screen (the HUD and the results print title, then value).</summary>
@@ -111,10 +112,9 @@ namespace AvatarNinja2.Tests
         public void Job02_SoloRunCountsDownDrainsTheRhythmAndEndsInSavedResults()
         {
             GameRunner.NewFolder();
-            string stats = ToExtras + "Down\nA\nwait 5\nscreen\n";
-            string[] s = GameRunner.Screens(GameRunner.Run(stats + "B\nwait 5\nB\nwait 5\n"
+            string[] s = GameRunner.Screens(GameRunner.Run(ShowStats + "B\nwait 5\nB\nwait 5\n"
                 + "A\nscreen\nwait 3\nscreen\nwait 60\nscreen\nwait 60\nscreen\nwait 60\nscreen\nwait 300\nscreen\nwait 1200\nscreen\n"
-                + "B\nwait 5\n" + stats));
+                + "B\nwait 5\n" + ShowStats));
             Assert.Equal(9, s.Length);
             Assert.Contains("11 LoadingSection\nLoading...", s[1]);
             Assert.Equal(new[] { "3", "2", "1" }, s.Skip(2).Take(3).Select(x => x.Split('\n')[1]));
@@ -228,7 +228,7 @@ namespace AvatarNinja2.Tests
             GameRunner.NewFolder();
             string coins = string.Concat(Enumerable.Repeat("A\nwait 10\n", 30));
             string[] s = GameRunner.Screens(GameRunner.Run(Play + "screen\nStart\nscreen\nwait 120\nscreen\nA\nscreen\n" + coins
-                + "Start\nDown\nA\nscreen\nB\nscreen\nA\nA\nscreen\n" + ToExtras + "Down\nA\nwait 5\nscreen\n"));
+                + "Start\nDown\nA\nscreen\nB\nscreen\nA\nA\nscreen\n" + ShowStats));
             const string menu = "Pause\n> Resume\nExit\n(A) OK   (B) Back\n";
             Assert.Equal("10 StageSection\n" + menu, s[1]);
             Assert.Equal(s[1], s[2]);

@@ -370,25 +370,27 @@ namespace AvatarNinja2.Tests
             Hazard strong = null;
             int strongLevel = 0, throws = 0;
             int? powerUpsAtWall = null;
-            bool powerUpWithWall = false;
-            float minScale = 1f, wallEnd = 0f;
+            bool powerUpWithWall = false, wallGone = false;
+            float minScale = 1f, wallEnd = 0f, wallAt = 0f;
             s.OnLevelPassed += st => { starts.Add(hm.InitialDistance); speeds.Add(p.Speed.X); };
             s.OnHazardSpawn += (st, h) =>
             {
+                if (h == strong) wallGone = true;   // the broken wall's object comes back from the pool
                 if (h.HazardType != HT.StrongWall) return;
-                strong = h; strongLevel = (int)hm.CurrentLevel; wallEnd = hm.InitialDistance + hm.DistanceToAdvance;
+                strong = h; wallAt = h.Position.X; strongLevel = (int)hm.CurrentLevel; wallEnd = hm.InitialDistance + hm.DistanceToAdvance;
                 powerUpsAtWall = st.PowerUps.Count();
             };
             p.OnThrowShuriken += pl => throws++;
 
             for (int n = 0; hm.CurrentLevel < 5 && n < 8000; n++)
             {
-                bool nearWall = strong != null && !strong.Released && strong.Position.X - p.Position.X <= 7.5f;
+                bool wall = strong != null && !strong.Released && !wallGone;
+                bool nearWall = wall && strong.Position.X - p.Position.X <= 7.5f;
                 Frame(s, (n % 8 == 0 ? A : 0) | (nearWall && n % 6 == 0 ? Y : 0));
                 camera.Update();
                 minScale = Math.Min(minScale, s.TimeScale);
-                bool inRange = strong != null && strong.Position.X >= p.Position.X && strong.Position.X <= p.Position.X + 7.5f;
-                if (strong == null || !strong.Released) Assert.Equal(inRange, s.TimeScale < 1f);
+                bool inRange = wall && strong.Position.X >= p.Position.X && strong.Position.X <= p.Position.X + 7.5f;
+                if (strong == null || wall) Assert.Equal(inRange, s.TimeScale < 1f);
                 if (powerUpsAtWall != null) { powerUpWithWall = s.PowerUps.Count() > powerUpsAtWall; powerUpsAtWall = null; }
             }
 
@@ -399,7 +401,7 @@ namespace AvatarNinja2.Tests
                 Assert.InRange(speeds[level - 1], 4 + level - 0.05f, 4 + level);
             }
             Assert.Equal(4, strongLevel);
-            Assert.Equal(wallEnd, strong.Position.X, 3);
+            Assert.Equal(wallEnd, wallAt, 3);
             Assert.True(powerUpWithWall);
             Assert.InRange(minScale, 0.25f / 1.6f - 0.001f, 0.25f / 1.6f + 0.01f);
             Assert.Equal(20, throws);

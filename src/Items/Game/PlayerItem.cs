@@ -119,12 +119,10 @@ namespace AvatarNinja2.Items.Game {
             // feet.
             shurikenParticles.Transform.Translation = new Vector3(0, GameGlobals.PlayerSize.Y / 2, 0);
             this.addChild(shurikenParticles);
-            player.OnThrowShuriken += OnShuriken;
 
             this.damageParticles = ParticleSystem.Load("NinjaHit");
             this.addChild(damageParticles);
             damageParticles.Transform.Translation = new Vector3(0, GameGlobals.PlayerSize.Y / 2, 0);
-            player.OnCrash += OnCrash;
 
             Sized2DRectangleMesh meshAura = new Sized2DRectangleMesh(
                 new Vector2(3),
@@ -382,11 +380,21 @@ namespace AvatarNinja2.Items.Game {
         public override void Dispose() {
             if (player != null) {
                 player.OnJump -= OnJump;
+                player.OnDoubleJump -= OnDoubleJump;
                 player.OnCrash -= OnCrash;
+                player.OnLostShield -= OnLostShield;
                 player.OnThrowShuriken -= OnShuriken;
+                player.OnDuck -= OnDuck;
+                player.OnSlide -= OnDuck;
+                player.OnLand -= OnJump;
+                player.OnDie -= player_OnDie;
+                player.OnMagicFill -= player_OnMagicFill;
+                player.OnSpellUsed -= player_OnSpellUsed;
                 player = null;
             }
             if (stage != null) {
+                stage.OnPowerUp -= OnPowerUp;
+                stage.OnShurikenHit -= OnShurikenHit;
                 stage = null;
             }
             if (crashAudio != null) {

@@ -173,6 +173,7 @@ namespace AvatarNinja2.Tests
             Bonus coin = stage.Bonuses.FetchAndAdd();
             coin.Init(Bonus.BonusTypes.HighSpecial, stage.Player.Position.X + 30);
             stage.GotBonus(coin);
+            stage.GotBonus(coin);   // a second report before the removal is flushed counts for nothing
             stage.AddScore(50);
             Assert.Equal((long)(uint)(GameGlobals.SpecialBonus * m) + 50, score.CurrentScore);
             Assert.Equal(new uint[] { GameGlobals.SpecialBonus, 50 }, heard);

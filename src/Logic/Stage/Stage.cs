@@ -248,14 +248,16 @@ namespace AvatarNinja2.Logic.Stage
 
         public void GotPowerUp(Entities.PowerUp p)
         {
-            // An entity may be reported more than once before its removal is flushed; the Released
-            // check stops a second reward or crash. Contacts the physics step still reports in the
-            // frame the run ended count for nothing, so the results and saved data agree.
+            // An entity may be reported more than once before its removal is flushed; it is
+            // released at once, so the Released check stops a second reward. Contacts the physics
+            // step still reports in the frame the run ended count for nothing, so the results and
+            // saved data agree.
             if (p.Released || state == StageState.Finished)
                 return;
 
             // Removal is deferred because this can be called while the lists are being iterated.
             powerUpList.RemoveLater(p);
+            p.Release();
             p.ApplyPowerUp();
 
             if (OnPowerUp != null)
@@ -267,6 +269,7 @@ namespace AvatarNinja2.Logic.Stage
                 return;
 
             bonusList.RemoveLater(b);
+            b.Release();
 
             ShopManager.Instance.IncMoney(GameGlobals.BonusMoney(b.IsSpecial));
             if (OnBonusScore != null)

@@ -154,6 +154,27 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
+        public void MiddleWallCoinsSkipTheWallUnitAndStrongWallPatternsAreAsWideAsReserved()
+        {
+            var lists = new Dictionary<HazardPatternType, List<HazardPattern>>
+            {
+                { HazardPatternType.Hard, new List<HazardPattern>() },
+                { HazardPatternType.StrongWall, new List<HazardPattern>() },
+            };
+            new Logic.Patterns.Generators.MiddleWallPatternGenerator().Generate(6, lists);
+            foreach (HazardPattern p in lists[HazardPatternType.Hard])
+            {
+                float wall = p.HazardPositions[Hazard.HazardTypes.Wall].Single();
+                var coins = p.BonusPositions.Values.SelectMany(l => l).ToList();
+                Assert.DoesNotContain(coins, c => Math.Abs(c - wall) < 0.5f);
+                Assert.Contains(coins, c => c > wall + 0.5f && c < wall + 1.5f);
+            }
+
+            new Logic.Patterns.Generators.SimpleStrongWallGenerator().Generate(5, lists);
+            Assert.Equal(Logic.Patterns.Generators.SimpleStrongWallGenerator.PatternWidth(5), lists[HazardPatternType.StrongWall].Single().Width);
+        }
+
+        [Fact]
         public void CoinScoreIsScaledByTheMultiplierAndExtraScoreIsNot()
         {
             GameRunner.NewFolder();

@@ -73,8 +73,8 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 						case 0:	// Wall
 							if (n == 0)
 							{
-								GeneratorUtils.GenerateBonus(lowBonus, position, position + innerSpace, hp);
-								GeneratorUtils.GenerateBonus(lowBonus, position + innerSpace + 1, position + space, hp);
+								GeneratorUtils.GenerateBonus(lowBonus, position, position + innerSpace / 2, hp);
+								GeneratorUtils.GenerateBonus(lowBonus, position + innerSpace / 2 + 1, position + space, hp);
 								// The first obstacle is split around a one-unit wall at innerSpace
 								// / 2; the bonus skips that unit.
 								GeneratorUtils.GenerateHazard(HazardTypes.HighWood, position, position + innerSpace / 2, hp);
@@ -90,8 +90,8 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 						case 1:	// Space
 							if (n == 0)
 							{
-								GeneratorUtils.GenerateBonus(highBonus, position, position + innerSpace, hp);
-								GeneratorUtils.GenerateBonus(highBonus, position + innerSpace + 1, position + space, hp);
+								GeneratorUtils.GenerateBonus(highBonus, position, position + innerSpace / 2, hp);
+								GeneratorUtils.GenerateBonus(highBonus, position + innerSpace / 2 + 1, position + space, hp);
 								GeneratorUtils.GenerateHazard(HazardTypes.FloatingLog, position, position + innerSpace / 2, hp);
 								GeneratorUtils.GenerateHazard(HazardTypes.FloatingLog, position + innerSpace / 2 + 1, position + space, hp);
 								GeneratorUtils.GenerateHazard(HazardTypes.Wall, position + innerSpace / 2, position + innerSpace / 2 + 1, hp, 1);

@@ -20,8 +20,9 @@ namespace AvatarNinja2.Logic.Patterns.Generators
     }
 
     public void Generate(uint level, Dictionary<HazardPatternType, List<HazardPattern>> destination) {
-      // The safe run grows by one each level: 12 at level 1, 21 at level 10.
-      int safeLength = 12 + ((int)level - 1);
+      // The safe run grows by one every two levels, as PatternWidth reserves: 12 at level 1, 16
+      // at level 10.
+      int safeLength = 12 + (int)(level - 1) / 2;
       float hazardLength = GameGlobals.HazardSize(Hazard.HazardTypes.StrongWall).X;
 
       HazardPattern pattern = Pool<HazardPattern>.Fetch();

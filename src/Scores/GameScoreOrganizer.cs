@@ -16,7 +16,7 @@ namespace AvatarNinja2.Scores
         {
             uint pos;
             bool local = false;
-            GameHighscore ghs = this.BestEntry(who, ScorePeriod.AllTime, false, out pos);
+            GameHighscore ghs = this.BestEntry(who, ScorePeriod.AllTime, true, out pos);
 
             if (ghs == null)
             {
@@ -30,7 +30,7 @@ namespace AvatarNinja2.Scores
             {
                 message = LanguageManager.Texts["SCORE_NOTIFY_NO_SCORES"];
             }
-            else if (local)
+            else if (!local)
             {
                 // pos is zero-based, so 1 is added. pos 0 shows as rank 1.
                 message = string.Format(LanguageManager.Texts["SCORE_NOTIFY_{0}_{1}_{2}"], ghs.Score.LongToString("#,0"),

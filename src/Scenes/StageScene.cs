@@ -235,6 +235,11 @@ namespace AvatarNinja2.Scenes
         sawAudio.Dispose();
         sawAudio = null;
       }
+      if (treeBreakAudio != null)
+      {
+        treeBreakAudio.Dispose();
+        treeBreakAudio = null;
+      }
       base.Dispose();
     }
   }

@@ -85,5 +85,15 @@ namespace AvatarNinja2.Items.Game
 
             base.DoUpdate();
         }
+
+        public override void Dispose()
+        {
+            if (zoomAudio != null)
+            {
+                zoomAudio.Dispose();
+                zoomAudio = null;
+            }
+            base.Dispose();
+        }
     }
 }

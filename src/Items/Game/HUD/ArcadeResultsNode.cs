@@ -187,7 +187,7 @@ namespace AvatarNinja2.Items.Game.HUD
             }
 
             // The prompt text must list the same buttons DoUpdate reacts to; the share action is
-            // only handled in Normal mode.
+            // only handled in Normal mode, as is the shop action.
             if ((GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
             {
                 buttonsText.Text = string.Format("{0} {1}  {2} {3}  {4} {5}  {6} {7}",
@@ -256,7 +256,7 @@ namespace AvatarNinja2.Items.Game.HUD
                         if (InputManager.MenuInteract())
                             OnConfirm(HUDScene.EFinishAction.Retry);
 
-                        if (InputManager.MenuSecondary())
+                        if (InputManager.MenuSecondary() && (GameMode)GameManager.GameMode == GameMode.ArcadeSolo)
                             OnConfirm(HUDScene.EFinishAction.Shop);
 
 

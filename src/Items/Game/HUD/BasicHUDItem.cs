@@ -136,8 +136,6 @@ namespace AvatarNinja2.Items.Game.HUD
                 stage.StageState == StageState.Starting)
             {
                 Visible = false;
-
-                base.DoUpdate();
             }
             else {
                 Visible = true;

@@ -106,20 +106,19 @@ namespace AvatarNinja2.Logic.Stage
 			if (state == ManagerState.Active && stage.AdvancedDistance >= stage.CurrentWidth - 15)
 			{
 				float currentPercentage = (stage.AdvancedDistance - initialDistance) / distanceToAdvance;
-				float leftDistance = stage.CurrentWidth - initialDistance;
+				float builtDistance = stage.CurrentWidth - initialDistance;
 
 				// On every fourth level (4, 8, 12...) a strong wall and a power-up are placed when
 				// that wall would reach the level end.
 				if (((currentLevel - 1) % 4 == 3) &&
-					leftDistance < distanceToAdvance && leftDistance + Patterns.Generators.SimpleStrongWallGenerator.PatternWidth(currentLevel) >= distanceToAdvance)
+					builtDistance < distanceToAdvance && builtDistance + Patterns.Generators.SimpleStrongWallGenerator.PatternWidth(currentLevel) >= distanceToAdvance)
 				{
 					stage.SpawnPattern(PatternManager.GetStrongWallPattern());
 					stage.SpawnPattern(PatternManager.GetPowerUpPattern());
 				}
 				else
 				{
-					HazardPattern hp = PatternManager.GetNextPattern(currentLevel, currentPercentage);
-					stage.SpawnPattern(hp);
+					stage.SpawnPattern(PatternManager.GetNextPattern(currentLevel, currentPercentage));
 				}
 			}
 

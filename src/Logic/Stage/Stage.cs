@@ -339,22 +339,18 @@ namespace AvatarNinja2.Logic.Stage
         {
             foreach (var bonusPosEntry in pattern.BonusPositions)
             {
-                foreach (float positionValue in bonusPosEntry.Value)
+                foreach (float position in bonusPosEntry.Value)
                 {
-                    float position = positionValue;
-
-                    Entities.Bonus h = bonusList.FetchAndAdd();
+                    Entities.Bonus bonus = bonusList.FetchAndAdd();
                     // Every spawn is offset by 15 units beyond currentWidth; for example, a bonus
                     // at 3 in a pattern placed at width 100 lands at 118.
-                    h.Init(bonusPosEntry.Key, position + currentWidth + 15f);
+                    bonus.Init(bonusPosEntry.Key, position + currentWidth + 15f);
                 }
             }
             foreach (var hazardPosEntry in pattern.HazardPositions)
             {
-                foreach (float positionValue in hazardPosEntry.Value)
+                foreach (float position in hazardPosEntry.Value)
                 {
-                    float position = positionValue;
-
                     Entities.Hazard h = hazardList.FetchAndAdd();
 
                     if (hazardPosEntry.Key == Entities.Hazard.HazardTypes.StrongWall)
@@ -373,12 +369,10 @@ namespace AvatarNinja2.Logic.Stage
             }
             foreach (var powerUpPosEntry in pattern.PowerUpPositions)
             {
-                foreach (float positionValue in powerUpPosEntry.Value)
+                foreach (float position in powerUpPosEntry.Value)
                 {
-                    float position = positionValue;
-
-                    Entities.PowerUp h = powerUpList.FetchAndAdd();
-                    h.Init(powerUpPosEntry.Key, position + currentWidth + 15f);
+                    Entities.PowerUp powerUp = powerUpList.FetchAndAdd();
+                    powerUp.Init(powerUpPosEntry.Key, position + currentWidth + 15f);
                 }
             }
 

@@ -52,10 +52,10 @@ namespace AvatarNinja2.Logic.Mode.Arcade
             }
         }
 
-        protected void Invoke(uint score)
+        protected void Invoke(uint addedScore)
         {
             if (this.OnScoreChanged != null)
-                this.OnScoreChanged(score);
+                this.OnScoreChanged(addedScore);
         }
     }
 }

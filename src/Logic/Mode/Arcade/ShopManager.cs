@@ -19,7 +19,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         /// <summary>
         /// The values double as indices into levels, and Count sizes that array, so Count must stay
-        /// last. The level properties below use literal indices 0–6, which must follow this order.
+        /// last.
         /// </summary>
         public enum ShopCategory
         {
@@ -63,13 +63,9 @@ namespace AvatarNinja2.Logic.Mode.Arcade
             get { return money; }
         }
 
-        /// <summary>
-        /// Index 0 must match ShopCategory.FocusLength. The same holds for each literal index
-        /// below.
-        /// </summary>
         public int FocusLengthLevel
         {
-            get { return levels[0]; }
+            get { return levels[(int)ShopCategory.FocusLength]; }
         }
 
         public float FocusLength
@@ -79,7 +75,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         public int FocusRecoveryLevel
         {
-            get { return levels[1]; }
+            get { return levels[(int)ShopCategory.FocusRecovery]; }
         }
 
         public float FocusRecovery
@@ -89,7 +85,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         public int RythmLengthLevel
         {
-            get { return levels[2]; }
+            get { return levels[(int)ShopCategory.RythmLength]; }
         }
 
         public float RythmLength
@@ -99,7 +95,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         public int RythmRecoveryLevel
         {
-            get { return levels[3]; }
+            get { return levels[(int)ShopCategory.RythmRecovery]; }
         }
 
         public float RythmRecovery
@@ -109,7 +105,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         public int ComboLevel
         {
-            get { return levels[4]; }
+            get { return levels[(int)ShopCategory.Combo]; }
         }
 
         public float ComboRate
@@ -119,12 +115,12 @@ namespace AvatarNinja2.Logic.Mode.Arcade
 
         public int PowerUpLevel
         {
-            get { return levels[5]; }
+            get { return levels[(int)ShopCategory.PowerUpsEffect]; }
         }
 
         public int MagicRecoveryLevel
         {
-            get { return levels[6]; }
+            get { return levels[(int)ShopCategory.MagicRecovery]; }
         }
 
         public float MagicRecoveryRate
@@ -168,7 +164,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade
             if (level >= MAX_LEVEL)
                 return -1;
 
-            switch ((ShopCategory)category)
+            switch (category)
             {
                 case ShopCategory.Combo:
                     return GameGlobals.ShopUpgradeComboLevelPrice(level);

@@ -327,7 +327,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
         /// Bonus, hazard and power-up contacts are handed to the stage and kept. Returning false
         /// for any other fixture makes Farseer ignore that contact.
         /// </summary>
-        bool OnCollision(Fixture f1, Fixture f2, FarseerPhysics.Dynamics.Contacts.Contact contacts)
+        bool OnCollision(Fixture f1, Fixture f2, FarseerPhysics.Dynamics.Contacts.Contact contact)
         {
             if (f2.UserData is Bonus)
             {
@@ -742,14 +742,14 @@ namespace AvatarNinja2.Logic.Stage.Entities
         /// </summary>
         private void Resize(Vector2 size)
         {
-            Vector2 hs = size * 0.5f; //Half size.
+            Vector2 halfSize = size * 0.5f;
 
-            var sh = (PolygonShape)Fixture.Shape;
+            var shape = (PolygonShape)Fixture.Shape;
 
-            sh.Vertices[0] = new Vector2(-hs.X, 0);
-            sh.Vertices[1] = new Vector2(hs.X, 0);
-            sh.Vertices[2] = new Vector2(hs.X, size.Y);
-            sh.Vertices[3] = new Vector2(-hs.X, size.Y);
+            shape.Vertices[0] = new Vector2(-halfSize.X, 0);
+            shape.Vertices[1] = new Vector2(halfSize.X, 0);
+            shape.Vertices[2] = new Vector2(halfSize.X, size.Y);
+            shape.Vertices[3] = new Vector2(-halfSize.X, size.Y);
 
             this.size = size;
         }
@@ -775,15 +775,15 @@ namespace AvatarNinja2.Logic.Stage.Entities
 
         private void UpdateRythm()
         {
-            float rythm;
+            float newRythm;
 
             if (IsPerfectRythm)
             {
-                rythm = this.rythm;
+                newRythm = this.rythm;
             }
             else
             {
-                rythm = this.rythm - RythmLossSpeed * Stage.Timer.LastIntervalSeconds;
+                newRythm = this.rythm - RythmLossSpeed * Stage.Timer.LastIntervalSeconds;
             }
 
             if (inputGroup.ButtonA())
@@ -806,19 +806,19 @@ namespace AvatarNinja2.Logic.Stage.Entities
                 {
                     pressedButtons++;
 
-                    rythm += ShopManager.Instance.RythmRecovery;
+                    newRythm += ShopManager.Instance.RythmRecovery;
                 }
                 else
                 {
                     pressedButtons++;
 
-                    rythm -= ShopManager.Instance.RythmRecovery;
+                    newRythm -= ShopManager.Instance.RythmRecovery;
                 }
 
                 lastButtonPress = thisButtonTime;
             }
 
-            this.rythm = GameMath.Clamp(0f, ShopManager.Instance.RythmLength, rythm);
+            this.rythm = GameMath.Clamp(0f, ShopManager.Instance.RythmLength, newRythm);
 
             // The concentration power-up makes focus recover four times faster.
             float newConcentration = this.concentration + (this.IsRecoveringConcentration ? 4 : 1) * ShopManager.Instance.FocusRecovery * this.Stage.Timer.LastIntervalSeconds;

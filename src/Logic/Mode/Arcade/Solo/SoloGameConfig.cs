@@ -13,7 +13,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade.Solo
         private List<PlayerIndex> indices = new List<PlayerIndex>();
         private List<uint> playerIds = new List<uint>();
 
-        private uint lastId;
+        private uint nextId;
 
         public SoloGameConfig(PlayerIndex index)
             : base(GameMode.ArcadeSolo)
@@ -61,7 +61,7 @@ namespace AvatarNinja2.Logic.Mode.Arcade.Solo
             else
                 this.indices[0] = index;
 
-            this.playerIds.Add(this.lastId++);
+            this.playerIds.Add(this.nextId++);
         }
 
         public override void Dispose()

@@ -170,8 +170,8 @@ namespace AvatarNinja2.Logic
         public const float InitialPlayerSpeed = 5.0f;
 
         /// <summary>
-        /// One unit faster per level: level 1 gives 5, level 4 gives 8. With uint, level 0 wraps to
-        /// a very large speed.
+        /// One unit faster per level: level 1 gives 5, level 4 gives 8. With uint, level 0 wraps
+        /// round to 4.
         /// </summary>
         public static float PlayerSpeed(uint level)
         {
@@ -183,7 +183,7 @@ namespace AvatarNinja2.Logic
         /// </summary>
         public static float SlowdownTimescale(uint level)
         {
-            return RegenerationSpellConcentrationRecover / (1 + 0.2f * (level - 1));
+            return 0.25f / (1 + 0.2f * (level - 1));
         }
 
         public static float HazardHeight(Hazard.HazardTypes type)

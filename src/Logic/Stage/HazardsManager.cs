@@ -103,7 +103,7 @@ namespace AvatarNinja2.Logic.Stage
 		{
 			// A new pattern is spawned only when the player is within 15 units of the end of what
 			// has been built.
-			if (state == ManagerState.Active && stage.AdvancedDistance >= stage.CurrentWidth - 15)
+			if (state == ManagerState.Active && stage.AdvancedDistance >= stage.CurrentWidth - GameGlobals.PatternSpawnDistance)
 			{
 				float currentPercentage = (stage.AdvancedDistance - initialDistance) / distanceToAdvance;
 				float builtDistance = stage.CurrentWidth - initialDistance;

@@ -318,13 +318,13 @@ namespace AvatarNinja2.Logic.Stage
             // -5 is because the map does move once the player gets there.
 
             foreach (var h in hazardList)
-                if (h.Position.X < player.Position.X - 5f)
+                if (h.Position.X < player.Position.X - GameGlobals.EntityRemoveDistance)
                     hazardList.RemoveLater(h);
             foreach (var b in bonusList)
-                if (b.Position.X < player.Position.X - 5f)
+                if (b.Position.X < player.Position.X - GameGlobals.EntityRemoveDistance)
                     bonusList.RemoveLater(b);
             foreach (var p in powerUpList)
-                if (p.Position.X < player.Position.X - 5f)
+                if (p.Position.X < player.Position.X - GameGlobals.EntityRemoveDistance)
                     powerUpList.RemoveLater(p);
         }
 
@@ -344,7 +344,7 @@ namespace AvatarNinja2.Logic.Stage
                     Entities.Bonus bonus = bonusList.FetchAndAdd();
                     // Every spawn is offset by 15 units beyond currentWidth; for example, a bonus
                     // at 3 in a pattern placed at width 100 lands at 118.
-                    bonus.Init(bonusPosEntry.Key, position + currentWidth + 15f);
+                    bonus.Init(bonusPosEntry.Key, position + currentWidth + GameGlobals.PatternSpawnDistance);
                 }
             }
             foreach (var hazardPosEntry in pattern.HazardPositions)
@@ -361,7 +361,7 @@ namespace AvatarNinja2.Logic.Stage
                         h.Init(hazardPosEntry.Key, wallPos);
                     }
                     else
-                        h.Init(hazardPosEntry.Key, position + currentWidth + 15f);
+                        h.Init(hazardPosEntry.Key, position + currentWidth + GameGlobals.PatternSpawnDistance);
 
                     if (OnHazardSpawn != null)
                         OnHazardSpawn(this, h);
@@ -372,7 +372,7 @@ namespace AvatarNinja2.Logic.Stage
                 foreach (float position in powerUpPosEntry.Value)
                 {
                     Entities.PowerUp powerUp = powerUpList.FetchAndAdd();
-                    powerUp.Init(powerUpPosEntry.Key, position + currentWidth + 15f);
+                    powerUp.Init(powerUpPosEntry.Key, position + currentWidth + GameGlobals.PatternSpawnDistance);
                 }
             }
 
@@ -397,7 +397,7 @@ namespace AvatarNinja2.Logic.Stage
                     float deltaX = (h.Position.X - player.Position.X);
 
                     // Check if it's not besides the player, or behind it.
-                    if (deltaX < 0f || deltaX > 12f)
+                    if (deltaX < 0f || deltaX > GameGlobals.ShurikenRange)
                         continue;
 
                     bool hit = h.ShurikenHit();

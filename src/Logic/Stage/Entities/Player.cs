@@ -42,13 +42,13 @@ namespace AvatarNinja2.Logic.Stage.Entities
         /// <summary>
         /// Set 80 ms back so the first A or Y press already passes the 80 ms spacing check.
         /// </summary>
-        private long lastButtonPress = -80; //long enough time ago
-        private long lastShurikenPress = -80;
+        private long lastButtonPress = -GameGlobals.MinButtonPressInterval; //long enough time ago
+        private long lastShurikenPress = -GameGlobals.MinButtonPressInterval;
         /// <summary>
         /// Holds A-press times from roughly the last minute. When it reaches 590 entries, every
         /// further press costs rhythm instead of restoring it.
         /// </summary>
-        private Queue<long> buttonPresses = new Queue<long>(590);
+        private Queue<long> buttonPresses = new Queue<long>(GameGlobals.MaxPressesPerMinute);
 
         public event Action<Player> OnJump;
         public event Action<Player> OnLand;
@@ -92,7 +92,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
             {
                 // A crash grants a fixed 1500 ms of invincibility. A power-up grants the
                 // shop-level duration. Both are measured from invincibleStart.
-                return invincibleStart + (this.invulnerabilityDueToCrash ? 1500 : GameGlobals.InvincibilityDuration(ShopManager.Instance.PowerUpLevel)) > this.Stage.Timer.TotalTime;
+                return invincibleStart + (this.invulnerabilityDueToCrash ? GameGlobals.CrashInvincibilityDuration : GameGlobals.InvincibilityDuration(ShopManager.Instance.PowerUpLevel)) > this.Stage.Timer.TotalTime;
             }
         }
 
@@ -108,7 +108,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
         {
             get
             {
-                return invincibleStart + (this.invulnerabilityDueToCrash ? 1500 : GameGlobals.InvincibilityDuration(ShopManager.Instance.PowerUpLevel)) - this.Stage.Timer.TotalTime;
+                return invincibleStart + (this.invulnerabilityDueToCrash ? GameGlobals.CrashInvincibilityDuration : GameGlobals.InvincibilityDuration(ShopManager.Instance.PowerUpLevel)) - this.Stage.Timer.TotalTime;
             }
         }
 
@@ -297,7 +297,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
         {
             this.owner = owner;
 
-            SetSpeed(5f);
+            SetSpeed(GameGlobals.InitialPlayerSpeed);
 
             this.concentration = ShopManager.Instance.FocusLength;
             this.rythm = ShopManager.Instance.RythmLength;
@@ -375,16 +375,16 @@ namespace AvatarNinja2.Logic.Stage.Entities
             // Every crash costs 0.33 rhythm and 0.33 concentration. When concentration can't cover
             // the 0.33, rhythm is overwritten, not reduced. For example, concentration 0.13 sets
             // rhythm to (0.33 - 0.13) * 0.5 = 0.1 and concentration to 0.
-            rythm = Math.Max(0, rythm - 0.33f);
+            rythm = Math.Max(0, rythm - GameGlobals.CrashRythmLoss);
 
-            if (concentration < 0.33f)
+            if (concentration < GameGlobals.CrashConcentrationLoss)
             {
-                rythm = Math.Max(0, (0.33f - concentration) * 0.5f);
+                rythm = Math.Max(0, (GameGlobals.CrashConcentrationLoss - concentration) * GameGlobals.CrashEmptyConcentrationLossFactor);
                 concentration = 0f;
             }
             else
             {
-                concentration -= 0.33f;
+                concentration -= GameGlobals.CrashConcentrationLoss;
             }
 
             if (GameConfig.VibrationEnabled)
@@ -452,17 +452,17 @@ namespace AvatarNinja2.Logic.Stage.Entities
                         {
                             // A single jump lasts 650 ms. A second X press upgrades it to a double
                             // jump only within the first 450 ms.
-                            if (time - actionStart > 650)
+                            if (time - actionStart > GameGlobals.JumpTime)
                             {
                                 this.EndJump();
                             }
-                            else if (time - actionStart < 450 && inputGroup.ButtonX())
+                            else if (time - actionStart < GameGlobals.DoubleJumpChanceTime && inputGroup.ButtonX())
                             {
                                 this.DoubleJump();
                             }
                             else
                             {
-                                this.SetJumpPosition((time - actionStart) / 650f, false);
+                                this.SetJumpPosition((time - actionStart) / (float)GameGlobals.JumpTime, false);
                             }
 
                             break;
@@ -470,13 +470,13 @@ namespace AvatarNinja2.Logic.Stage.Entities
 
                     case PlayerState.DoubleJump:
                         {
-                            if (time - actionStart > 800)
+                            if (time - actionStart > GameGlobals.DoubleJumpTime)
                             {
                                 EndJump();
                             }
                             else
                             {
-                                this.SetJumpPosition((time - actionStart) / 800f, true);
+                                this.SetJumpPosition((time - actionStart) / (float)GameGlobals.DoubleJumpTime, true);
                             }
                             break;
                         }
@@ -491,7 +491,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
                                 {
                                     this.Slide();
                                 }
-                                else if (time - actionStart > 600)
+                                else if (time - actionStart > GameGlobals.DuckTime)
                                 {
                                     this.EndDuck();
                                     this.CheckDuck();
@@ -503,7 +503,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
                     case PlayerState.Sliding:
                         {
                             // A slide lasts 800 ms unless a jump interrupts it.
-                            if (!this.CheckJump() && time - actionStart > 800)
+                            if (!this.CheckJump() && time - actionStart > GameGlobals.SlideTime)
                             {
                                 this.EndDuck();
                                 this.CheckDuck();
@@ -582,11 +582,11 @@ namespace AvatarNinja2.Logic.Stage.Entities
             // Distance counts up to 1.5x more at full rhythm. Every 50 counted units add ComboRate
             // to the multiplier, and an active extra-multiplier power-up adds a flat 5. For
             // example, 100 units at ComboRate 1 gives 3, or 8 with the bonus.
-            distanceAlive += Speed.X * this.Stage.Timer.LastIntervalSeconds * GameMath.Interpolate(1f, 1.5f, this.Rythm);
-            multiplier = 1 + distanceAlive / 50f * ShopManager.Instance.ComboRate;
+            distanceAlive += Speed.X * this.Stage.Timer.LastIntervalSeconds * GameMath.Interpolate(1f, GameGlobals.RythmScoreMultiplierFactor, this.Rythm);
+            multiplier = 1 + distanceAlive / GameGlobals.ComboDistance * ShopManager.Instance.ComboRate;
             if (IsExtraMultiplier)
             {
-                multiplier += 5f;
+                multiplier += GameGlobals.ExtraMultiplierBonus;
             }
         }
 
@@ -623,7 +623,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
         private void PerformExtraComboSpell()
         {
             // Adds exactly enough distance to raise the multiplier by 1, whatever the ComboRate.
-            distanceAlive += 1f * (50f / ShopManager.Instance.ComboRate);
+            distanceAlive += GameGlobals.ExtraComboSpellFactor * (GameGlobals.ComboDistance / ShopManager.Instance.ComboRate);
             lastSpell = this.Stage.Timer.TotalTime;
             OnSpellUsed?.Invoke(this, SpellType.FastCombo);
         }
@@ -631,7 +631,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
         private void Regenerate()
         {
             rythm = this.MaxRythm;
-            concentration = Math.Min(this.MaxConcentration, concentration + 0.25f);
+            concentration = Math.Min(this.MaxConcentration, concentration + GameGlobals.RegenerationSpellConcentrationRecover);
             lastSpell = this.Stage.Timer.TotalTime;
             OnSpellUsed?.Invoke(this, SpellType.Regenerate);
         }
@@ -642,7 +642,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
             {
                 // Y presses closer than 80 ms apart throw nothing but still reset the timer, so
                 // rapid tapping stays blocked.
-                if (Timer.DefaultTimer.TimeSince(lastShurikenPress) > 80)
+                if (Timer.DefaultTimer.TimeSince(lastShurikenPress) > GameGlobals.MinButtonPressInterval)
                 {
                     OnThrowShuriken?.Invoke(this);
                     this.Stage.ShurikenThrown();
@@ -683,22 +683,22 @@ namespace AvatarNinja2.Logic.Stage.Entities
             {
                 if (progress < 0.5f)
                 {
-                    this.SetYPos(Math.Min(1.85f, 0.85f + 1.2f * (float)Math.Sin(progress * Math.PI) * 1f));
+                    this.SetYPos(Math.Min(GameGlobals.DoubleJumpHeight, GameGlobals.JumpHeight + 1.2f * (float)Math.Sin(progress * Math.PI) * 1f));
                 }
                 else
                 {
-                    SetYPos(Math.Min(1.85f, 1.1f * (float)Math.Sin(progress * Math.PI) * 1.85f));
+                    SetYPos(Math.Min(GameGlobals.DoubleJumpHeight, 1.1f * (float)Math.Sin(progress * Math.PI) * GameGlobals.DoubleJumpHeight));
                 }
             }
             else
             {
-                SetYPos(Math.Min(0.85f, 1.2f * (float)Math.Sin(progress * Math.PI) * 0.85f));
+                SetYPos(Math.Min(GameGlobals.JumpHeight, 1.2f * (float)Math.Sin(progress * Math.PI) * GameGlobals.JumpHeight));
             }
         }
 
         private void DoubleJump()
         {
-            this.SetYPos(0.85f);
+            this.SetYPos(GameGlobals.JumpHeight);
             state = PlayerState.DoubleJump;
             actionStart = this.Stage.Timer.TotalTime;
             OnDoubleJump?.Invoke(this);
@@ -802,7 +802,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
 
                 // A press within 80 ms of the previous one, or past the 590 cap, subtracts
                 // RythmRecovery instead of adding it. Either way the press is counted.
-                if (Timer.DefaultTimer.TimeSince(lastButtonPress) > 80 && buttonPresses.Count < 590)
+                if (Timer.DefaultTimer.TimeSince(lastButtonPress) > GameGlobals.MinButtonPressInterval && buttonPresses.Count < GameGlobals.MaxPressesPerMinute)
                 {
                     pressedButtons++;
 
@@ -821,7 +821,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
             this.rythm = GameMath.Clamp(0f, ShopManager.Instance.RythmLength, newRythm);
 
             // The concentration power-up makes focus recover four times faster.
-            float newConcentration = this.concentration + (this.IsRecoveringConcentration ? 4 : 1) * ShopManager.Instance.FocusRecovery * this.Stage.Timer.LastIntervalSeconds;
+            float newConcentration = this.concentration + (this.IsRecoveringConcentration ? GameGlobals.ExtraRecoverConcentrationFactor : 1) * ShopManager.Instance.FocusRecovery * this.Stage.Timer.LastIntervalSeconds;
 
             this.concentration = GameMath.Clamp(0f, ShopManager.Instance.FocusLength, newConcentration);
 

@@ -49,7 +49,7 @@ namespace AvatarNinja2.Logic.Stage.Entities
             this.powerUpType = powerUpType;
 
             // Only x varies. Every power-up spawns at height 2.
-            base.Init(new Vector2(position, 2), GameGlobals.PowerUpSize);
+            base.Init(new Vector2(position, GameGlobals.PowerUpHeight), GameGlobals.PowerUpSize);
         }
 
         public void ApplyPowerUp()

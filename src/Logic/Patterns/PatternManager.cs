@@ -73,18 +73,18 @@ namespace AvatarNinja2.Logic.Patterns
         {
             HazardPatternType type = HazardPatternType.Rest;
 
-            float f = GameMath.Random.NextFloat();
+            float roll = GameMath.Random.NextFloat();
 
             if (levelProgress >= 0.25f)
             {
                 // Bands: Rest 25%, Easy 30%, Medium 27.5%, Hard 13.5%, PowerUp 4%.
-                if (f < 0.25f)
+                if (roll < 0.25f)
                     type = HazardPatternType.Rest;
-                else if (f < 0.55f)
+                else if (roll < 0.55f)
                     type = HazardPatternType.Easy;
-                else if (f < 0.825f)
+                else if (roll < 0.825f)
                     type = HazardPatternType.Medium;
-                else if (f < 0.96f)
+                else if (roll < 0.96f)
                     type = HazardPatternType.Hard;
                 else
                     type = HazardPatternType.PowerUp;
@@ -92,11 +92,11 @@ namespace AvatarNinja2.Logic.Patterns
             else
             {
                 // Bands: Rest 50%, Easy 25%, Medium 15%, PowerUp 10%.
-                if (f < 0.5f)
+                if (roll < 0.5f)
                     type = HazardPatternType.Rest;
-                else if (f < 0.75f)
+                else if (roll < 0.75f)
                     type = HazardPatternType.Easy;
-                else if (f < 0.9f)
+                else if (roll < 0.9f)
                     type = HazardPatternType.Medium;
                 else
                     type = HazardPatternType.PowerUp;
@@ -110,28 +110,28 @@ namespace AvatarNinja2.Logic.Patterns
         /// </summary>
         private static HazardPattern GetPattern(HazardPatternType type)
         {
-            List<HazardPattern> l = patterns[type];
+            List<HazardPattern> candidates = patterns[type];
 
             // An empty type falls back to Easy; if Easy is empty too, null comes back.
-            if (l.Count == 0)
-                l = patterns[HazardPatternType.Easy];
+            if (candidates.Count == 0)
+                candidates = patterns[HazardPatternType.Easy];
 
             int weightSum = 0;
 
-            foreach (HazardPattern pattern in l)
+            foreach (HazardPattern pattern in candidates)
             {
                 weightSum += pattern.Weight;
             }
 
-            int value = GameMath.Random.Next(weightSum);
+            int roll = GameMath.Random.Next(weightSum);
             // Reset so the second pass rebuilds the running total to compare with the roll.
             weightSum = 0;
 
-            foreach (HazardPattern pattern in l)
+            foreach (HazardPattern pattern in candidates)
             {
                 weightSum += pattern.Weight;
 
-                if (value < weightSum)
+                if (roll < weightSum)
                     return pattern;
             }
 
@@ -140,13 +140,13 @@ namespace AvatarNinja2.Logic.Patterns
 
         public static HazardPattern GetStrongWallPattern()
         {
-            List<HazardPattern> l = patterns[HazardPatternType.StrongWall];
+            List<HazardPattern> strongWalls = patterns[HazardPatternType.StrongWall];
 
-            if (l.Count == 0)
+            if (strongWalls.Count == 0)
                 return null;
 
             // Only the first strong-wall pattern is ever used.
-            return l[0];
+            return strongWalls[0];
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace AvatarNinja2.Logic.Patterns.Generators
         GeneratorUtils.GenerateBonus(low, 0, safeLength, pattern);
 
         int pos = safeLength;
-        bool insertIt = false;
+        bool rejected = false;
         // pos advances by hazardLength after each slot. Every slot after the first is preceded by
         // a wallSpace gap with low bonuses.
         for (int i = 0; i < hazardCount; i++, pos += (hazardLength)) {
@@ -58,7 +58,7 @@ namespace AvatarNinja2.Logic.Patterns.Generators
           int hz = (j / (int)Math.Pow(3, i)) % 3;
           switch (hz) {
             case 0:
-              if (level < 2) insertIt = true;
+              if (level < 2) rejected = true;
               GeneratorUtils.GenerateBonus(low, pos, pos + (hazardLength), pattern);
               // Integer halving: a hazardLength of 2 (level 4) gives a span of 1.
               GeneratorUtils.GenerateHazard(Hazard.HazardTypes.HighWood, pos, pos + (easy ? hazardLength / 2 : hazardLength), pattern);
@@ -68,16 +68,16 @@ namespace AvatarNinja2.Logic.Patterns.Generators
               GeneratorUtils.GenerateHazard(Hazard.HazardTypes.FloatingLog, pos, pos + (easy ? hazardLength / 2 : hazardLength), pattern);
               break;
             case 2:
-              if (level < 3) insertIt = true;
+              if (level < 3) rejected = true;
               // Grows by one every four levels: 1 at level 4, 2 at level 7.
-              int ww = 1 + (int)(level - 3) / 4;
-              GeneratorUtils.GenerateHazard(Hazard.HazardTypes.Wall, pos, pos + (hazardLength), pattern, ww);
+              int wallSpacing = 1 + (int)(level - 3) / 4;
+              GeneratorUtils.GenerateHazard(Hazard.HazardTypes.Wall, pos, pos + (hazardLength), pattern, wallSpacing);
               break;
           }
         }
 
         // A rejected pattern is cleared and returned to the pool instead of being added.
-        if (insertIt) {
+        if (rejected) {
           pattern.Clear();
           Pool<HazardPattern>.Insert(pattern);
         } else {

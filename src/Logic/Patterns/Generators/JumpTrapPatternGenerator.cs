@@ -38,7 +38,7 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 
             /* Bonus Patterns */
 
-            Bonus.BonusTypes hihgBonus = Bonus.BonusTypes.High;
+            Bonus.BonusTypes highBonus = Bonus.BonusTypes.High;
             Bonus.BonusTypes lowBonus = Bonus.BonusTypes.Low;
 
             HazardPattern pattern = Pool<HazardPattern>.Fetch();
@@ -51,7 +51,7 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 
             // The high bonus takes the first half of the hazard section, rounded down, and
             // HighWood takes the rest. With a hazard distance of 1, the high bonus span is empty.
-            GeneratorUtils.GenerateBonus(hihgBonus, pos, pos + (hazardDistance / 2), pattern);
+            GeneratorUtils.GenerateBonus(highBonus, pos, pos + (hazardDistance / 2), pattern);
 
             /* Hazard pattern */
 

@@ -39,9 +39,9 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 			int between = 4 + ((int)level - 1) / 4;
 			// Each obstacle picks one of two kinds, so 2^hazardCount patterns: 2 for one obstacle,
 			// 4 for two.
-			int patterns = (int)Math.Pow(2,hazardCount);
+			int patternCount = (int)Math.Pow(2,hazardCount);
 
-			for (int i = 0; i < patterns; i++)
+			for (int i = 0; i < patternCount; i++)
 			{
 				// Lead-in and lead-out of initial each, plus the obstacles and the gaps between
 				// them; level 9 with two obstacles gives 12 + 10 + 6 = 28.
@@ -67,7 +67,7 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 
 					// Bit n of i chooses the kind of obstacle n, so every combination appears
 					// once.
-					int type = (int)((float)i / Math.Pow(2, n)) % 2;
+					int type = (int)(i / Math.Pow(2, n)) % 2;
 					switch (type)
 					{
 						case 0:	// Wall

@@ -35,20 +35,20 @@ namespace AvatarNinja2.Logic.Patterns.Generators
             int width = 2 * size + sizeBonus;
 
             // The pattern comes from a pool and may hold earlier data unless it was cleared.
-            HazardPattern surface = Pool<HazardPattern>.Fetch();
-            surface.setSize(width, weight);
+            HazardPattern pattern = Pool<HazardPattern>.Fetch();
+            pattern.setSize(width, weight);
 
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, size, surface);
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, size, pattern);
             int position = size;
             // High bonuses cover the first 40% and last 40% of the raised stretch, leaving the
             // middle fifth clear for the power-up.
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.High, position, position + sizeBonus * 0.4f, surface);
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.High, position + sizeBonus * 0.6f, position + sizeBonus, surface);
-            surface.addPowerUp(type, position + sizeBonus * 0.5f);
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.High, position, position + sizeBonus * 0.4f, pattern);
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.High, position + sizeBonus * 0.6f, position + sizeBonus, pattern);
+            pattern.addPowerUp(type, position + sizeBonus * 0.5f);
             position += sizeBonus;
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, position, width, surface);
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, position, width, pattern);
 
-            destination.Add(surface);
+            destination.Add(pattern);
         }
     }
 

@@ -18,18 +18,18 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 
         public void Generate(uint level, Dictionary<HazardPatternType, List<HazardPattern>> destination)
         {
-            // For level 2 this gives intervalLen 2 and safeZone 1. The first grows by one every 4
+            // For level 2 this gives safeLength 2 and hazardLength 1. The first grows by one every 4
             // levels and the second every 2 levels, counting from level 1.
-            int intervalLen = 2 + (int)(level - 1) / 4;
-            int safeZone = 1 + (int)(level - 1) / 2;
+            int safeLength = 2 + (int)(level - 1) / 4;
+            int hazardLength = 1 + (int)(level - 1) / 2;
             HazardPattern pattern = Quasar.GameUtils.Logic.Pool<HazardPattern>.Fetch();
-            // The total length is two intervals plus the safe zone; at level 2 that is 5.
-            pattern.setSize(2 * intervalLen + safeZone, 2);
+            // The total length is two safe lengths plus the hazard; at level 2 that is 5.
+            pattern.setSize(2 * safeLength + hazardLength, 2);
 
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, 2 * intervalLen + safeZone, pattern);
-            // The wood spans from intervalLen to intervalLen + safeZone, so bonuses cover the
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, 2 * safeLength + hazardLength, pattern);
+            // The wood spans from safeLength to safeLength + hazardLength, so bonuses cover the
             // whole pattern while the hazard sits in the middle.
-            GeneratorUtils.GenerateHazard(Hazard.HazardTypes.HighWood, intervalLen, intervalLen + safeZone, pattern);
+            GeneratorUtils.GenerateHazard(Hazard.HazardTypes.HighWood, safeLength, safeLength + hazardLength, pattern);
 
             destination[HazardPatternType.Easy].Add(pattern);
         }

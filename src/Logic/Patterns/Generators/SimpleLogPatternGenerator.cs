@@ -6,7 +6,7 @@ using Quasar.GameUtils.Logic;
 namespace AvatarNinja2.Logic.Patterns.Generators
 {
   /// <summary>
-  /// Pattern generator - 3 floating logs that increase in length
+  /// Pattern generator - one floating log that grows longer with the level
   /// </summary>
   class SimpleLogPatternGenerator : HazardPatternGenerator
   {
@@ -20,8 +20,6 @@ namespace AvatarNinja2.Logic.Patterns.Generators
     public void Generate(uint level, Dictionary<HazardPatternType, List<HazardPattern>> destination) {
       int safeLength = 4 + (int)(level - 1) / 4;
       int hazardLength = 1 + (int)(level - 1) / 2;
-
-      float bonus = GameGlobals.BonusSize.X;
 
       HazardPattern pattern = Pool<HazardPattern>.Fetch();
       // The second argument is the pattern weight, as in AdvancedPatternGenerator.

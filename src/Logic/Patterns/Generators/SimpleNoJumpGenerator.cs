@@ -24,17 +24,17 @@ namespace AvatarNinja2.Logic.Patterns.Generators
 
         private void Generate(uint level, List<HazardPattern> destination)
         {
-            // The pattern is wide and 2 tall. A low bonus runs across its whole width, and a
-            // no-jump hazard sits between widthLevel and widthLevel + heightLevel. At level 5,
-            // widthLevel is 5 and heightLevel is 4, giving width 14 with the hazard from 5 to 9.
-            int widthLevel = 4 + (int)(level - 1) / 4;
-            int heightLevel = 2 + (int)(level - 1) / 2;
+            // The pattern has weight 2. A low bonus runs across its whole width, and a
+            // no-jump hazard sits between safeLength and safeLength + hazardLength. At level 5,
+            // safeLength is 5 and hazardLength is 4, giving width 14 with the hazard from 5 to 9.
+            int safeLength = 4 + (int)(level - 1) / 4;
+            int hazardLength = 2 + (int)(level - 1) / 2;
 
             HazardPattern pattern = Pool<HazardPattern>.Fetch();
-            pattern.setSize(2 * widthLevel + heightLevel, 2);
+            pattern.setSize(2 * safeLength + hazardLength, 2);
 
-            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, 2 * widthLevel + heightLevel, pattern);
-            GeneratorUtils.GenerateHazard(Hazard.HazardTypes.NoJump, widthLevel, widthLevel + heightLevel, pattern);
+            GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, 2 * safeLength + hazardLength, pattern);
+            GeneratorUtils.GenerateHazard(Hazard.HazardTypes.NoJump, safeLength, safeLength + hazardLength, pattern);
 
             destination.Add(pattern);
         }

@@ -35,7 +35,6 @@ namespace AvatarNinja2.Logic.Patterns.Generators
             int straightLength = 4 + (int)(level - 1) / 4;
             int inclineLength = 1 + (int)(level - 1) / 4;
             int smallHazardLength = 1 + (int)(level - 1) / 2;
-            float bonusUnit = GameGlobals.BonusSize.X;
             HazardPattern pattern = Pool<HazardPattern>.Fetch();
             pattern.setSize(2 * straightLength + inclineLength + smallHazardLength, 2);
             GeneratorUtils.GenerateBonus(Bonus.BonusTypes.Low, 0, straightLength, pattern);

@@ -20,7 +20,6 @@ namespace AvatarNinja2.Logic.Patterns.Generators
       // walls with no gap. Level 7 gives 4 walls, a safe length of 5 and gaps of 2.
       int spaceBetween = (int) (level - 3) / 2;
 
-      float bonus = GameGlobals.BonusSize.X;
       float hazard = GameGlobals.HazardSize(Hazard.HazardTypes.Wall).X;
 
       HazardPattern pattern = Pool<HazardPattern>.Fetch();

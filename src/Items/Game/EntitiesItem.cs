@@ -148,7 +148,7 @@ namespace AvatarNinja2.Items.Game
                 if (!hazard.Released)
                 {
                     temporalTransform.Reset();
-                    EntityData entityData = new EntityData();
+                    EntityData data = new EntityData();
 
                     temporalTransform.Parent = Matrix.CreateTranslation(hazard.WorldPosition);
 
@@ -179,10 +179,10 @@ namespace AvatarNinja2.Items.Game
                             break;
                     }
 
-                    entityData.matrix = temporalTransform.WorldMatrix;
-                    entityData.entityType = EntityType.Hazard;
-                    entityData.subType = (int)hazard.HazardType;
-                    EntityDataList.Add(entityData);
+                    data.matrix = temporalTransform.WorldMatrix;
+                    data.entityType = EntityType.Hazard;
+                    data.subType = (int)hazard.HazardType;
+                    EntityDataList.Add(data);
                 }
             }
             
@@ -191,17 +191,17 @@ namespace AvatarNinja2.Items.Game
                 if (!bonus.Released)
                 {
                     temporalTransform.Reset();
-                    EntityData entityData = new EntityData();
+                    EntityData data = new EntityData();
 
 
                     temporalTransform.Parent = Matrix.CreateTranslation(bonus.WorldPosition);
                     // Bonuses and power-ups spin at 4 radians per second from shared time, so they
                     // all turn in step.
                     temporalTransform.Rotation = Quaternion.CreateFromAxisAngle(Vector3.Up, Timer.DefaultTimer.TotalTimeSeconds * 4);
-                    entityData.matrix = temporalTransform.WorldMatrix;
-                    entityData.entityType = EntityType.Bonus;
-                    entityData.subType = (int)bonus.BonusType;
-                    EntityDataList.Add(entityData);
+                    data.matrix = temporalTransform.WorldMatrix;
+                    data.entityType = EntityType.Bonus;
+                    data.subType = (int)bonus.BonusType;
+                    EntityDataList.Add(data);
 
                 }
             }
@@ -211,7 +211,7 @@ namespace AvatarNinja2.Items.Game
                 if (!powerUp.Released)
                 {
                     temporalTransform.Reset();
-                    EntityData entityData = new EntityData();
+                    EntityData data = new EntityData();
                     temporalTransform.Parent = Matrix.CreateTranslation(powerUp.WorldPosition);
                     temporalTransform.Rotation = Quaternion.CreateFromAxisAngle(Vector3.Up, Timer.DefaultTimer.TotalTimeSeconds * 4);
 
@@ -221,10 +221,10 @@ namespace AvatarNinja2.Items.Game
                     else
                         temporalTransform.Scale = new Vector3(0.75f);
 
-                    entityData.matrix = temporalTransform.WorldMatrix;
-                    entityData.entityType = EntityType.PowerUp;
-                    entityData.subType = (int)powerUp.PowerUpType;
-                    EntityDataList.Add(entityData);
+                    data.matrix = temporalTransform.WorldMatrix;
+                    data.entityType = EntityType.PowerUp;
+                    data.subType = (int)powerUp.PowerUpType;
+                    EntityDataList.Add(data);
                 }
             }
 
@@ -237,9 +237,7 @@ namespace AvatarNinja2.Items.Game
                 temporalTransform.Matrix = entity.matrix;
 
 
-                int entityMapping = 0;
-
-                entityMapping = assignedEntity[((int)entity.entityType) * 100 + entity.subType];
+                int entityMapping = assignedEntity[((int)entity.entityType) * 100 + entity.subType];
 
 
                 PseudoInstancedMesh mesh = entityMeshes[entityMapping];

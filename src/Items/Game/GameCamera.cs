@@ -68,20 +68,20 @@ namespace AvatarNinja2.Items.Game
             
             // With time scale below 1 the eye moves closer and lower, e.g. scale 0.5 gives offsets
             // (-6, 3.5, 18).
-            Vector3 q = focusPosition + new Vector3(-5f + (stage.TimeScale - 1) * 2f, 4f + (stage.TimeScale - 1) * 1f, 20f + (stage.TimeScale - 1) * 4f);
+            Vector3 eyePosition = focusPosition + new Vector3(-5f + (stage.TimeScale - 1) * 2f, 4f + (stage.TimeScale - 1) * 1f, 20f + (stage.TimeScale - 1) * 4f);
 
             if (stage.IsInPlayableState)
             {
                 // Shake lasts 500 ms after a crash and fades linearly: 250 ms left gives half the
                 // ±0.5 jitter.
-                long lastCrash = stage.Player.LastCrash + 500 - stage.Timer.TotalTime;
-                if (lastCrash > 0)
+                long shakeTimeLeft = stage.Player.LastCrash + 500 - stage.Timer.TotalTime;
+                if (shakeTimeLeft > 0)
                 {
-                    focusPosition += GameMath.RandomVector3(-0.5f, 0.5f) * (float)lastCrash / 500f;
+                    focusPosition += GameMath.RandomVector3(-0.5f, 0.5f) * (float)shakeTimeLeft / 500f;
                 }
             }
 
-            cameraTransform.Matrix = Matrix.CreateLookAt(q, focusPosition, Vector3.Up);
+            cameraTransform.Matrix = Matrix.CreateLookAt(eyePosition, focusPosition, Vector3.Up);
 
             base.DoUpdate();
         }

@@ -328,18 +328,18 @@ namespace AvatarNinja2.Items.Game {
             // Spins the flat symbol at 1.5 rad/s around its own axis, using the default timer.
             auraSymbol.Transform.Rotation = Quaternion.CreateFromYawPitchRoll(0, -MathHelper.PiOver2, Timer.DefaultTimer.TotalTimeSeconds * 1.5f);
 
-            long powerUpTimer;
+            long timeSinceSpell;
             // A LastSpell of 0 means no spell has been cast. The burst animation runs for the
             // first 1500 ms after a cast, and the idle pulse takes over after that.
-            if (player.LastSpell != 0 && (powerUpTimer = stage.Timer.TimeSince(player.LastSpell)) <= 1500) {
+            if (player.LastSpell != 0 && (timeSinceSpell = stage.Timer.TimeSince(player.LastSpell)) <= 1500) {
                 // Normalised progress from 0 to 1 over the 1500 ms window.
-                float seconds = powerUpTimer / 1500f;
+                float progress = timeSinceSpell / 1500f;
                 // Stays fully opaque for the first half, then fades linearly. At 0.75 progress the
                 // alpha is 0.5, and at 1.0 it is 0.
-                auraSymbol.Alpha = GameMath.Interpolate(1, 0, MathHelper.Clamp((seconds - 0.5f) * 2, 0, 1));
+                auraSymbol.Alpha = GameMath.Interpolate(1, 0, MathHelper.Clamp((progress - 0.5f) * 2, 0, 1));
                 // Eases 8% per frame toward a target that grows from 1.5 to 3.5, so the ring
                 // expands smoothly instead of snapping to the target size.
-                auraSymbol.Transform.Scale = Vector3.Lerp(auraSymbol.Transform.Scale, new Vector3(GameMath.Interpolate(1.5f, 3.5f, seconds)), 0.08f);
+                auraSymbol.Transform.Scale = Vector3.Lerp(auraSymbol.Transform.Scale, new Vector3(GameMath.Interpolate(1.5f, 3.5f, progress)), 0.08f);
             } else {
                 // Idle breathing: the sine is remapped from -1..1 to 0..1, so the scale swings
                 // between 1 and 1.6.
@@ -368,9 +368,9 @@ namespace AvatarNinja2.Items.Game {
             // ground-level effects (aura symbol, run trails, burst systems) stay on the floor.
             // playerEffects adds Y, so the avatar, shield and magic particles follow the jump
             // height.
-            Vector3 t = player.WorldPosition;
-            this.Transform.Translation = new Vector3(t.X, 0, t.Z);
-            this.playerEffects.Transform.Translation = new Vector3(0, t.Y, 0);
+            Vector3 position = player.WorldPosition;
+            this.Transform.Translation = new Vector3(position.X, 0, position.Z);
+            this.playerEffects.Transform.Translation = new Vector3(0, position.Y, 0);
             base.DoUpdate();
         }
 

@@ -52,9 +52,9 @@ namespace AvatarNinja2.Items.Game
                     shadowMesh.AddInstance(Matrix.CreateScale(pu.Size.X * 0.95f, 1, pu.Size.X * 0.95f) * Matrix.CreateTranslation(new Vector3(pu.Position.X, 0, 0)), true);
             }
 
-            AvatarNinja2.Logic.Stage.Entities.Player p2 = stage.Player;
+            AvatarNinja2.Logic.Stage.Entities.Player player = stage.Player;
             // The player's shadow is slightly wider than its size.
-            shadowMesh.AddInstance(Matrix.CreateScale(p2.Size.X * 1.05f, 1, p2.Size.X * 1.05f) * Matrix.CreateTranslation(new Vector3(p2.Position.X, 0, 0)), true);
+            shadowMesh.AddInstance(Matrix.CreateScale(player.Size.X * 1.05f, 1, player.Size.X * 1.05f) * Matrix.CreateTranslation(new Vector3(player.Position.X, 0, 0)), true);
 
             // Pushes this frame's instances to the mesh before drawing.
             shadowMesh.UpdateData();

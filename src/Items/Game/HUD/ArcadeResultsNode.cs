@@ -155,7 +155,6 @@ namespace AvatarNinja2.Items.Game.HUD
 
             // Cast assumes the current game is ArcadeGameData; any other game type throws here.
             var gameData = (ArcadeGameData)GameManager.CurrentGame;
-            var config = GameManager.CurrentConfig;
 
             score.Text = GameMath.LongToString(gameData.Score.CurrentScore, "#,0");
 
@@ -242,8 +241,6 @@ namespace AvatarNinja2.Items.Game.HUD
                 // or retry right away.
                 if (Timer.DefaultTimer.TotalTime > showTime + wait)
                 {
-                    var gameData = GameManager.CurrentGame as ArcadeGameData;
-
                     buttonsText.Diffuse = Vector3.One;
                     buttonsText.Alpha = 1;
                     // Several checks can fire in the same frame; each fires its own OnConfirm
@@ -281,7 +278,7 @@ namespace AvatarNinja2.Items.Game.HUD
         /// <summary>
         /// The argument carries whichever finish action was chosen, not only retry.
         /// </summary>
-        public delegate void FinishConfirmation(HUDScene.EFinishAction retry);
+        public delegate void FinishConfirmation(HUDScene.EFinishAction action);
 
         public event FinishConfirmation OnConfirm;
 

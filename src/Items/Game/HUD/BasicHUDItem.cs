@@ -147,7 +147,7 @@ namespace AvatarNinja2.Items.Game.HUD
                 lastLevel = stage.HazardsManager.CurrentLevel;
 
                 currentLevel.DataBuilder.Length = 0;
-                currentLevel.DataBuilder.AppendNumber((long)lastLevel);
+                currentLevel.DataBuilder.AppendNumber(lastLevel);
                 currentLevel.Changed();
             }
 

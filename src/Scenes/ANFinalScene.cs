@@ -69,9 +69,9 @@ namespace AvatarNinja2.Scenes
         float damage = 0;
         // This is the time left in a 500-unit window after the last crash. For example, a crash
         // 200 units ago gives 300, so the flash is at 0.6 and fades to 0.
-        long timeElapsed = stage.Player.LastCrash + 500L - stage.Timer.TotalTime;
-        if (timeElapsed > 0)
-          damage = GameMath.Interpolate(0, 1, timeElapsed / 500f);
+        long flashTimeLeft = stage.Player.LastCrash + 500L - stage.Timer.TotalTime;
+        if (flashTimeLeft > 0)
+          damage = GameMath.Interpolate(0, 1, flashTimeLeft / 500f);
 
         if (!stage.IsInPlayableState)
           damage = 0;

@@ -81,9 +81,9 @@ namespace AvatarNinja2.Scenes
     public override void Update() {
       // X sweeps between -1 and 1 over about 31.4 s (2π / 0.2). Y folds a slower sine with Abs, so
       // it stays between 0.4 and 1.4. Z stays at 6.5. The look-at target stays at (2, 2, 0).
-      Vector3 target = new Vector3((float)Math.Sin(Timer.DefaultTimer.CurrentTotalTimeSeconds * .2f), (float)Math.Abs(Math.Sin(Timer.DefaultTimer.CurrentTotalTimeSeconds * .1f)) + .4f, 6.5f);
+      Vector3 cameraPosition = new Vector3((float)Math.Sin(Timer.DefaultTimer.CurrentTotalTimeSeconds * .2f), (float)Math.Abs(Math.Sin(Timer.DefaultTimer.CurrentTotalTimeSeconds * .1f)) + .4f, 6.5f);
 
-      camera.Transform.Translation = target;
+      camera.Transform.Translation = cameraPosition;
 
       // The camera is moved before the base update, so this frame already uses the new position.
       base.Update();

@@ -22,7 +22,7 @@ namespace AvatarNinja2.Scenes
     Stage stage;
     Element bgElement;
     Camera invertedCamera;
-    PlayerItem avatarItem;
+    PlayerItem playerItem;
     EntitiesItem entities;
     Light light;
     ShadowsItem shadows;
@@ -95,8 +95,8 @@ namespace AvatarNinja2.Scenes
       shadows.setLayer("Shadow");
       Add(shadows);
 
-      avatarItem = new PlayerItem(stage);
-      Add(avatarItem);
+      playerItem = new PlayerItem(stage);
+      Add(playerItem);
 
       entities = new EntitiesItem(stage);
       Add(entities);
@@ -192,22 +192,22 @@ namespace AvatarNinja2.Scenes
     {
       // Integer division snaps the backdrop to 500-unit steps. Example: X of 1234 gives 1000, so
       // the backdrop only jumps when a step boundary is crossed.
-      bgElement.Transform.Translation = new Vector3((int)avatarItem.Transform.Translation.X / 500 * 500, 0, 0);
+      bgElement.Transform.Translation = new Vector3((int)playerItem.Transform.Translation.X / 500 * 500, 0, 0);
 
-      bool tallLog = false;
+      bool woodAhead = false;
       foreach(Hazard h in stage.Hazards)
       {
         if (h.HazardType == Hazard.HazardTypes.HighWood || h.HazardType == Hazard.HazardTypes.LowWood)
         {
           // Any wood hazard less than 7.5 units ahead counts. That includes ones already passed,
           // whose difference is negative.
-          if (h.Position.X - stage.Player.Position.X < 7.5f) tallLog = true;
+          if (h.Position.X - stage.Player.Position.X < 7.5f) woodAhead = true;
         }
-        if (tallLog) break;
+        if (woodAhead) break;
       }
       // The saw loop runs all the time. Its volume eases about 5% per frame toward full or silent,
       // which avoids sudden cuts.
-      sawAudio.Volume = GameMath.Damping(sawAudio.Volume, tallLog ? 1f : 0f, 0.95f);
+      sawAudio.Volume = GameMath.Damping(sawAudio.Volume, woodAhead ? 1f : 0f, 0.95f);
 
       Vector3 desiredColor;
       GetLightingConditions(stage.HazardsManager.CurrentLevel, out desiredColor);

@@ -21,7 +21,7 @@ namespace AvatarNinja2.Sections
     /// key must exist.
     /// </summary>
     public HighScoresSection()
-      : base(19, new Layout("", Quasar.Language.LanguageManager.Texts["HIGH_SCORES_TITLE"], ExtendedGameTemplate.Template))
+      : base(ExtendedGameState.HighScores, new Layout("", Quasar.Language.LanguageManager.Texts["HIGH_SCORES_TITLE"], ExtendedGameTemplate.Template))
     {
       highScores = new ProHighScores(Layout);
       highScores.OnCancel += highScores_OnCancel;
@@ -62,7 +62,7 @@ namespace AvatarNinja2.Sections
     /// </summary>
     void GoBack()
     {
-      (Quasar.Global.Engine.Game as BaseGame).NextGameSectionId = 13;
+      (Quasar.Global.Engine.Game as BaseGame).NextGameSectionId = ExtendedGameState.Extras;
     }
 
     public override void MainLoop()

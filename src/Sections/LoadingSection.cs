@@ -61,7 +61,7 @@ namespace AvatarNinja2.Sections
         private void OnInteraction()
         {
             accepted = true;
-            ((BaseGame)Engine.Game).NextGameSection = (GameSection)loader.LoadedSection;
+            ((BaseGame)Engine.Game).NextGameSection = loader.LoadedSection;
         }
 
         private void OnLoadError()

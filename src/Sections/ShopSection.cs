@@ -32,7 +32,7 @@ namespace AvatarNinja2.Sections
         /// section 0.
         /// </summary>
         public ShopSection()
-            : base(18, new Layout("", LanguageManager.Texts["SHOP_TITLE"], ExtendedGameTemplate.Template))
+            : base(ExtendedGameState.Shop, new Layout("", LanguageManager.Texts["SHOP_TITLE"], ExtendedGameTemplate.Template))
         {
             Layout.OnCancel += LayoutCancel;
             shop = new AvatarNinja2.Template.Controls.Shop(Layout);

@@ -50,7 +50,7 @@ namespace AvatarNinja2.Sections
         RenderPass2D sceneRenderPass;
         RenderPass2D reflectionPass;
 
-        public StageSection(Stage stage) : base(10)
+        public StageSection(Stage stage) : base(ExtendedGameState.Playing)
         {
             // Saving stays off while playing; Dispose turns it back on.
             StorageManager.Instance.SaveEnabled = false;
@@ -64,11 +64,11 @@ namespace AvatarNinja2.Sections
             pauseGroup = new Group(pauseLayout);
             pauseGroup.SetId("MainMenuGroup");
             pauseGroup.OnCancel += OnResume;
-            Quasar.GUI.Controls.GroupControls.Button rButton = new Quasar.GUI.Controls.GroupControls.Button(pauseLayout, pauseGroup);
-            rButton.SetId("Resume");
-            rButton.Text = LanguageExtender.Translate("RESUME");
-            rButton.OnInteraction += OnResume;
-            pauseGroup.addControl(rButton);
+            Quasar.GUI.Controls.GroupControls.Button resumeButton = new Quasar.GUI.Controls.GroupControls.Button(pauseLayout, pauseGroup);
+            resumeButton.SetId("Resume");
+            resumeButton.Text = LanguageExtender.Translate("RESUME");
+            resumeButton.OnInteraction += OnResume;
+            pauseGroup.addControl(resumeButton);
 
             Quasar.GUI.Controls.GroupControls.Button exitButton = new Quasar.GUI.Controls.GroupControls.Button(pauseLayout, pauseGroup);
             exitButton.SetId("Exit");
@@ -77,7 +77,7 @@ namespace AvatarNinja2.Sections
             pauseGroup.addControl(exitButton);
             
             pauseLayout.AddControl(pauseGroup);
-            pauseGroup.ActiveControl = rButton;
+            pauseGroup.ActiveControl = resumeButton;
 
             Quasar.GUI.Controls.ButtonInstructions instructions = new Quasar.GUI.Controls.ButtonInstructions(pauseLayout);
             instructions.Instructions.Add(new KeyValuePair<Quasar.GUI.Controls.ButtonInstructions.InstructionsButtons,string>(Quasar.GUI.Controls.ButtonInstructions.InstructionsButtons.A, LanguageExtender.Translate("OK")));
@@ -267,14 +267,14 @@ namespace AvatarNinja2.Sections
         private void Finish(HUDScene.EFinishAction action)
         {
             if (action == HUDScene.EFinishAction.Retry)
-                ((BaseGame)Engine.Game).NextGameSectionId = 11;
+                ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Loading;
             else if (action == HUDScene.EFinishAction.Exit)
             {
                 ((BaseGame)Engine.Game).NextGameSectionId = 0;
             }
             else if (action == HUDScene.EFinishAction.Shop)
             {
-                ((BaseGame)Engine.Game).NextGameSectionId = 18;
+                ((BaseGame)Engine.Game).NextGameSectionId = ExtendedGameState.Shop;
             }
         }
 
@@ -306,21 +306,21 @@ namespace AvatarNinja2.Sections
                     break;
                 default:
                     XACTJukebox.Instance.Volume = 1f;
-                    PlayerIndex pi = stage.Player.Owner;
+                    PlayerIndex owner = stage.Player.Owner;
 
                     // Losing the owning controller pauses, like the Start button, but with no
                     // forced player index for the menu.
-                    if (!Gamepad.Instance(pi).Connected)
+                    if (!Gamepad.Instance(owner).Connected)
                     {
                         guideCausedPause = false;
                         stage.Pause();
                     }
-                    if (InputManager.MenuStart(pi))
+                    if (InputManager.MenuStart(owner))
                     {
                         guideCausedPause = false;
                         // Only the controller that paused drives the pause menu until resume
                         // clears this.
-                        InputManager.SetForcedPlayerIndex(pi);
+                        InputManager.SetForcedPlayerIndex(owner);
                         stage.Pause();
                     }
                     if (Guide.IsVisible)

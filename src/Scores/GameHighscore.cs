@@ -37,14 +37,14 @@ namespace AvatarNinja2.Scores
             // maxLevel is appended as a fourth ";"-separated field, and DoDecode reads it back as
             // data[3].
             sb.Append(";");
-            sb.AppendNumber((long)maxLevel, AppendNumberOptions.None);
+            sb.AppendNumber(maxLevel, AppendNumberOptions.None);
         }
 
         public override long CheckSum
         {
             // Integer arithmetic. Score 1000 at level 7 gives 1000*7/7 = 1000 before the time and
             // gamer terms are added.
-            get { return Score * (long)maxLevel / 7 + When.Ticks / 13687124537L + GamerHash(Gamer) / 4; }
+            get { return Score * maxLevel / 7 + When.Ticks / 13687124537L + GamerHash(Gamer) / 4; }
         }
 
         /// <summary>
@@ -106,12 +106,12 @@ namespace AvatarNinja2.Scores
             return true;
         }
 
-        public bool Equals(GameHighscore whs)
+        public bool Equals(GameHighscore ghs)
         {
-            if (whs == null)
+            if (ghs == null)
                 return false;
 
-            return whs.maxLevel == maxLevel && base.Equals((XBLIGSimpleHighscore)whs);
+            return ghs.maxLevel == maxLevel && base.Equals(ghs);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace AvatarNinja2.Scores
         /// </summary>
         public int CompareTo(GameHighscore ghs)
         {
-            return base.CompareTo((XBLIGSimpleHighscore)ghs);
+            return base.CompareTo(ghs);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace AvatarNinja2.Template.Controls
     /// </summary>
     class HighScores : Selector
     {
-        const int EntriesPerPage = 5;
+        public const int EntriesPerPage = 5;
         public const string Type = "HighScores";
 
         public override string ControlType
@@ -86,8 +86,7 @@ namespace AvatarNinja2.Template.Controls
                 List<PlayerIndex> indices = Quasar.Input.InputManager.PlayerIndices;
                 if (indices.Count > 0)
                 {
-                    PlayerIndex index = indices[0];
-                    scoreCount = GameP2PScoreManager.Instance.ScoreOrganizer.GetFriendHighScores(scores, index, scorePeriod);
+                    scoreCount = GameP2PScoreManager.Instance.ScoreOrganizer.GetFriendHighScores(scores, indices[0], scorePeriod);
                 }
             }
             // Every data refresh returns to the first page.
@@ -164,7 +163,7 @@ namespace AvatarNinja2.Template.Controls
         {
             // Capacity is sized to the larger of the local and world all-time lists to avoid
             // regrowth.
-            scores = new List<GameHighscore>((int)Math.Max(
+            scores = new List<GameHighscore>(Math.Max(
                 GameP2PScoreManager.Instance.LocalAggregateHighscores(ScorePeriod.AllTime).Count,
                 GameP2PScoreManager.Instance.AggregateHighscores(ScorePeriod.AllTime).Count));
             Fill();

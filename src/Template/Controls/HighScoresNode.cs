@@ -56,7 +56,7 @@ namespace AvatarNinja2.Template.Controls
             rend.addMesh(rectangle);
             rend.addMesh(detailRectangle);
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < HighScores.EntriesPerPage; i++)
             {
                 HighScoreEntry entry = new HighScoreEntry();
                 // Rows sit 45 units apart starting at y 80, so row 4 is at -100, below the headers
@@ -115,7 +115,7 @@ namespace AvatarNinja2.Template.Controls
             base.DoUpdate();
         }
 
-        private void UpdateData(int levelNumber)
+        private void UpdateData(int option)
         {
             List<GameHighscore> scores = selector.GetEntries();
             // Null entries are skipped and keep whatever text that row already had.

@@ -165,7 +165,7 @@ namespace AvatarNinja2.Template.Controls
             Microsoft.Xna.Framework.PlayerIndex index = Microsoft.Xna.Framework.PlayerIndex.One;
             // Level 5 is treated as the cap, so pressing at max level neither buys nor shows the
             // "not enough money" message.
-            if (Quasar.Input.InputManager.MenuInteract(ref index) && ShopManager.Instance.CategoryLevel(CurrentItem.Category) != 5)
+            if (Quasar.Input.InputManager.MenuInteract(ref index) && ShopManager.Instance.CategoryLevel(CurrentItem.Category) != ShopManager.MAX_LEVEL)
             {
                 // Upgrade charges the pressing player. Any false result is reported as not enough
                 // money.

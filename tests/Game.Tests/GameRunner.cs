@@ -27,7 +27,7 @@ namespace AvatarNinja2.Tests
             return dir;
         }
 
-        /// <summary>As a new process would: no shop, high-score or stats data loaded yet.</summary>
+        /// <summary>As a new process would: no shop, high-score or stats data loaded yet, no pad button down.</summary>
         public static void Reload()
         {
             BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
@@ -35,6 +35,8 @@ namespace AvatarNinja2.Tests
             typeof(GameP2PScoreManager).GetField("instance", flags).SetValue(null, null);
             typeof(StatsManager).GetField("loaded", flags).SetValue(StatsManager.Instance, false);
             ((IDictionary)typeof(StatsManager).GetField("stats", flags).GetValue(StatsManager.Instance)).Clear();
+            foreach (FieldInfo pad in new[] { "current", "previous" }.Select(n => typeof(Quasar.Input.InputManager).GetField(n, flags)))
+                pad.SetValue(null, Activator.CreateInstance(pad.FieldType));
         }
 
         /// <summary>Runs the game in the current folder.</summary>

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace AvatarNinja2.Tests
 {
-    public class JobTests9to16
+    public class ExtrasAndSavedDataTests
     {
         const string ToExtras = "Down\nDown\nA\nwait 5\n";
         const string PlayRun = "A\nwait 1200\nscreen\nB\nwait 10\n";
@@ -26,7 +26,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job09_SettingsAreSavedAndInForceAtNextStart()
+        public void SettingsAreSavedAndInForceAtNextStart()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run(ToExtras + "A\nwait 5\nLeft\nDown\nRight\nDown\nA\nwait 5\nscreen\nB\nwait 5\nscreen\nB\nwait 5\nscreen\n"));
@@ -46,7 +46,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job10_StatsShowTheRecordedCountersByName()
+        public void StatsShowTheRecordedCountersByName()
         {
             GameRunner.NewFolder();
             string output = GameRunner.Run(PlayRun + ToExtras + "Down\nA\nwait 5\nscreen\nB\nwait 5\nscreen\n");
@@ -61,7 +61,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job11_CreditsBrowseAndGoBack()
+        public void CreditsBrowseAndGoBack()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run(ToExtras + "Down\nDown\nA\nwait 5\nscreen\nRight\nscreen\nLeft\nscreen\nB\nwait 5\nscreen\n"));
@@ -74,7 +74,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job12_HighScoresWarnOnceAndListTheRunsInPages()
+        public void HighScoresWarnOnceAndListTheRunsInPages()
         {
             GameRunner.NewFolder();
             string runs = string.Concat(Enumerable.Repeat(PlayRun, 6));
@@ -98,7 +98,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job13_OtherGamesBrowseAndGoBack()
+        public void OtherGamesBrowseAndGoBack()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run(ToExtras + "Down\nDown\nDown\nDown\nA\nwait 5\nscreen\nRight\nscreen\nB\nwait 5\nscreen\n"));
@@ -110,7 +110,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job14_ExitAsksNoStaysYesEndsWithScoresSaved()
+        public void ExitAsksNoStaysYesEndsWithScoresSaved()
         {
             GameRunner.NewFolder();
             string output = GameRunner.Run(PlayRun + "B\nwait 3\nscreen\nB\nwait 3\nscreen\nDown\nDown\nDown\nDown\nA\nwait 3\nA\nwait 3\nscreen\n");
@@ -132,7 +132,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job15_SavedDataComesBackAndBadScoresAreDropped()
+        public void SavedDataComesBackAndBadScoresAreDropped()
         {
             GameRunner.NewFolder();
             Directory.CreateDirectory(Save);
@@ -162,7 +162,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job16_ScorePacketsCarryTheLevelWithinThePeerLimits()
+        public void ScorePacketsCarryTheLevelWithinThePeerLimits()
         {
             var sent = new GameHighscore("Ninja", 99999999, new DateTime(2012, 1, 1), 34, true);
             var wr = new PacketWriter();

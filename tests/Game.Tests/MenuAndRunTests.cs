@@ -17,7 +17,7 @@ using HT = AvatarNinja2.Logic.Stage.Entities.Hazard.HazardTypes;
 
 namespace AvatarNinja2.Tests
 {
-    public class JobTests1to8
+    public class MenuAndRunTests
     {
         const string Play = "A\nwait 200\n";
         const string ToResults = "wait 1000\n";
@@ -98,7 +98,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job01_StartShowsTheMainMenuWithFocusMovingUpAndDown()
+        public void StartShowsTheMainMenuWithFocusMovingUpAndDown()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run("screen\nDown\nscreen\nUp\nUp\nscreen\nDown\nscreen\n"));
@@ -109,7 +109,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job02_SoloRunCountsDownDrainsTheRhythmAndEndsInSavedResults()
+        public void SoloRunCountsDownDrainsTheRhythmAndEndsInSavedResults()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run(ShowStats + "B\nwait 5\nB\nwait 5\n"
@@ -140,7 +140,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job03_JumpsDucksShurikensSpellsAndPowerUpsAct()
+        public void JumpsDucksShurikensSpellsAndPowerUpsAct()
         {
             GameRunner.NewFolder();
             int doubleJumps = 0, slides = 0;
@@ -189,7 +189,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job04_LevelsSpeedUpAndTheTrialStopsAtLevelSevenToTheMainMenu()
+        public void LevelsSpeedUpAndTheTrialStopsAtLevelSevenToTheMainMenu()
         {
             GameRunner.NewFolder();
             var speeds = new List<float>();
@@ -223,7 +223,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job05_StartPausesResumeGoesOnAndExitEndsTheRunToTheMainMenu()
+        public void StartPausesResumeGoesOnAndExitEndsTheRunToTheMainMenu()
         {
             GameRunner.NewFolder();
             string coins = string.Concat(Enumerable.Repeat("A\nwait 10\n", 30));
@@ -244,7 +244,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job06_ResultsRetryGoToTheMenuOrShopAndTellFriends()
+        public void ResultsRetryGoToTheMenuOrShopAndTellFriends()
         {
             GameRunner.NewFolder();
             string[] s = GameRunner.Screens(GameRunner.Run(Play + ToResults + "screen\nY\nwait 5\nscreen\nX\nwait 5\nscreen\nB\nwait 5\nscreen\n"
@@ -259,7 +259,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job07_ShopBuysWhatTheMoneyCoversAndTheNextRunUsesIt()
+        public void ShopBuysWhatTheMoneyCoversAndTheNextRunUsesIt()
         {
             GameRunner.NewFolder();
             Directory.CreateDirectory(Save);
@@ -292,7 +292,7 @@ namespace AvatarNinja2.Tests
         }
 
         [Fact]
-        public void Job08_ExtrasOpensEachEntryAndGoesBack()
+        public void ExtrasOpensEachEntryAndGoesBack()
         {
             GameRunner.NewFolder();
             string back = "B\nwait 5\nscreen\n";

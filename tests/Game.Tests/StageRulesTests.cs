@@ -53,10 +53,9 @@ namespace AvatarNinja2.Tests
         static void Pad(int buttons) =>
             padFrame.Invoke(null, new[] { Enum.ToObject(padFrame.GetParameters()[0].ParameterType, buttons) });
 
-        /// <summary>Leaves no pad held and no game running for the tests that follow.</summary>
+        /// <summary>Leaves no game running for the tests that follow (each test's start lets go of the pad).</summary>
         public void Dispose()
         {
-            Pad(0); Pad(0);
             GameManager.Clear();
         }
 
